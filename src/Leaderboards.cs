@@ -16,7 +16,7 @@ public class Leaderboards : MonoBehaviour {
 
     public void OpenUI()
     {
-        
+        Social.ShowLeaderboardUI();
     }
 
 	// Update is called once per frame

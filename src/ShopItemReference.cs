@@ -49,6 +49,17 @@ public class ShopItemReference
     }
 }
 
+/// <summary>
+/// A tank in the shop: the prefab that replaces the player's tank, and the factor its upgrades'
+/// prices are multiplied by.
+/// </summary>
+[System.Serializable]
+public class ShopItemTank : ShopItemReference
+{
+    public GameObject Prefab;
+    public float UpgradePriceModificator = 1;
+}
+
 [System.Serializable]
 public class ShopItemUpgrade : ShopItemReference
 {

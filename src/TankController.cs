@@ -48,7 +48,7 @@ return _isDead;
 _isDead=value;
 OnDeathStateChange();
 }}
-private bool isAlive;
+private bool isAlive=true;
 private LifeBar lifeBar;
 public ObscuredInt Price;
 private AdsBehaviour _ads;
@@ -177,7 +177,7 @@ if(skillBase8!=null){
 SkillCriticalDamage skillCriticalDamage=(SkillCriticalDamage)skillBase8;
 float v6=this.criticalDamageFactor+skillCriticalDamage.GetProcentByLevel((int)skillCriticalDamage.Level);
 flag=((int)skillCriticalDamage.Level>0);
-this.damageOnArmorFactor=v6;
+this.criticalDamageFactor=v6;
 this.cannon.CriticalFactor=v6;
 }
 if(!flag){
@@ -198,7 +198,7 @@ if(current==null){
 continue;
 }
 bool flag=false;
-string[] requairedTankId=current.RequairedTankId;
+string[] requairedTankId=current.RequairedTankId.ToArray();
 for(int i=0;i<requairedTankId.Length;i++){
 string text=requairedTankId[i];
 if(text==TankID){

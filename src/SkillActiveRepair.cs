@@ -1,0 +1,2 @@
+// Percent perk: a stronger active repair per level.
+public class SkillActiveRepair : SkillTest { }

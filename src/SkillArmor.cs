@@ -1,0 +1,2 @@
+// Percent perk: less damage taken per level.
+public class SkillArmor : SkillTest { }

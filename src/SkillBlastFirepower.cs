@@ -1,0 +1,2 @@
+// Percent perk: a wider blast per level.
+public class SkillBlastFirepower : SkillTest { }

@@ -1,0 +1,2 @@
+// Percent perk: more critical hits per level.
+public class SkillCriticalDamage : SkillTest { }

@@ -1,0 +1,2 @@
+// Percent perk: more shell damage per level.
+public class SkillGainFirepower : SkillTest { }

@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The perk screen: one text listing every perk's name, level and description, refreshed on
+/// Start and after each raise. Buttons call IncreseSkill with a perk id.
+/// </summary>
+public class SkillUIBehaviour : MonoBehaviour
+{
+    public Text SkillsText;
+
+    void Start()
+    {
+        Refresh();
+    }
+
+    public void IncreseSkill(string id)
+    {
+        SkillBase skill = SkillSystem.Instance.GetSkill(id);
+        if (skill == null)
+        {
+            Debug.LogError("No skill: " + id);
+            return;
+        }
+        skill.IncreseSkill();
+    }
+
+    public void OnIncreseCompleted()
+    {
+        Refresh();
+    }
+
+    public void OnIncreseFailed()
+    {
+        Refresh();
+    }
+
+    /// <summary>
+    /// Without a registry or perks the text is left empty.
+    /// </summary>
+    void Refresh()
+    {
+        string text = string.Empty;
+        if (SkillSystem.Instance != null && SkillSystem.Instance.Skills != null)
+        {
+            foreach (SkillBase skill in SkillSystem.Instance.Skills.Values)
+            {
+                text += skill.GetLocalizedName() + " " + (int)skill.Level + "/5\n" + skill.GetLocalizedDescription() + "\n\n";
+            }
+        }
+        SkillsText.text = text.TrimEnd('\n');
+    }
+}
