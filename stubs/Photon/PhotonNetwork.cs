@@ -9,20 +9,14 @@ public enum ConnectionState
 {
     Disconnected,
     Connecting,
-    Connected,
-    Disconnecting,
-    InitializingApplication
+    Connected
 }
 
 public enum PhotonTargets
 {
     All,
     Others,
-    MasterClient,
-    AllBuffered,
-    OthersBuffered,
-    AllViaServer,
-    AllBufferedViaServer
+    OthersBuffered
 }
 
 public static class PhotonNetwork
@@ -82,14 +76,6 @@ public static class PhotonNetwork
                 localName = "Player" + new System.Random().Next(1000, 10000);
             }
             return localName;
-        }
-        set
-        {
-            localName = value;
-            if (localPlayer != null)
-            {
-                localPlayer.name = value;
-            }
         }
     }
 

@@ -26,11 +26,6 @@ public class PhotonView : Photon.MonoBehaviour
 
     public PhotonPlayer owner { get; internal set; }
 
-    public int ownerId
-    {
-        get { return owner != null ? owner.ID : 0; }
-    }
-
     public bool isMine
     {
         get { return owner == null || owner.isLocal; }
@@ -47,8 +42,8 @@ public class PhotonView : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// All, MasterClient and the buffered/via-server kinds run the [PunRPC] method here, sent by
-    /// the local player; Others reaches no one (there are no other real clients).
+    /// All runs the [PunRPC] method here, sent by the local player; Others and OthersBuffered
+    /// reach no one (there are no other real clients).
     /// </summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
@@ -92,16 +87,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; private set; }
-
-    public bool isReading
-    {
-        get { return !isWriting; }
-    }
-
-    public int Count
-    {
-        get { return data.Count; }
-    }
 
     public void SendNext(object obj)
     {

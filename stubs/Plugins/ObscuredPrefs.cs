@@ -58,8 +58,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static void SetBool(string key, bool value) => SetInt(key, value ? 1 : 0);
 
-        public static bool GetBool(string key, bool defaultValue = false) => GetInt(key, defaultValue ? 1 : 0) == 1;
-
         private static byte[] Xor(byte[] bytes)
         {
             for (int i = 0; i < bytes.Length; i++)

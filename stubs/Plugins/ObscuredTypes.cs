@@ -19,7 +19,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     }
 
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         private int key;
         private int hidden;
@@ -33,16 +33,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.hidden ^ value.key;
         public static ObscuredInt operator ++(ObscuredInt value) => (int)value + 1;
-        public static ObscuredInt operator --(ObscuredInt value) => (int)value - 1;
 
-        public bool Equals(ObscuredInt other) => (int)this == (int)other;
-        public override bool Equals(object obj) => obj is ObscuredInt && Equals((ObscuredInt)obj);
-        public override int GetHashCode() => ((int)this).GetHashCode();
         public override string ToString() => ((int)this).ToString();
     }
 
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         private int key;
         private int hidden;
@@ -55,15 +51,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) => new ObscuredFloat(value);
         public static implicit operator float(ObscuredFloat value) => BitConverter.Int32BitsToSingle(value.hidden ^ value.key);
-
-        public bool Equals(ObscuredFloat other) => ((float)this).Equals((float)other);
-        public override bool Equals(object obj) => obj is ObscuredFloat && Equals((ObscuredFloat)obj);
-        public override int GetHashCode() => ((float)this).GetHashCode();
-        public override string ToString() => ((float)this).ToString();
     }
 
     [Serializable]
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         private int key;
         private int hidden;
@@ -76,16 +67,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
         public static implicit operator bool(ObscuredBool value) => (value.hidden ^ value.key) != 0;
-
-        public bool Equals(ObscuredBool other) => (bool)this == (bool)other;
-        public override bool Equals(object obj) => obj is ObscuredBool && Equals((ObscuredBool)obj);
-        public override int GetHashCode() => ((bool)this).GetHashCode();
-        public override string ToString() => ((bool)this).ToString();
     }
 
     /// <summary>Each char is XOR-ed with the key; the default value is a null string.</summary>
     [Serializable]
-    public struct ObscuredString : IEquatable<ObscuredString>
+    public struct ObscuredString
     {
         private char key;
         private char[] hidden;
@@ -107,10 +93,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredString(string value) => new ObscuredString(value);
         public static implicit operator string(ObscuredString value) => value.hidden == null ? null : new string(Xor((char[])value.hidden.Clone(), value.key));
-
-        public bool Equals(ObscuredString other) => (string)this == (string)other;
-        public override bool Equals(object obj) => obj is ObscuredString && Equals((ObscuredString)obj);
-        public override int GetHashCode() => ((string)this ?? string.Empty).GetHashCode();
-        public override string ToString() => (string)this ?? string.Empty;
     }
 }

@@ -6,14 +6,7 @@ using UnityEngine;
 
 public enum bl_Guidance
 {
-    Up,
-    Down,
-    Left,
-    Right,
-    LeftDown,
-    RightDown,
-    LeftUp,
-    RightUp
+    LeftDown
 }
 
 public class bl_HUDText : MonoBehaviour

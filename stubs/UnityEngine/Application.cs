@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+public enum RuntimePlatform { WindowsPlayer, LinuxPlayer }
 
 public static class Application
 {
@@ -18,9 +18,6 @@ public static class Application
     public static int levelCount => Engine.scenes.Count;
     public static bool isEditor => false;
     public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-    public static string version => "1.0";
-    public static int targetFrameRate { get; set; } = -1;
-    public static void Quit() { }
 }
 
 // A frame is a fixed step of 0.02 s times timeScale.
@@ -30,10 +27,8 @@ public static class Time
 
     public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
     public static float deltaTime => 0.02f * scale;
-    public static float unscaledDeltaTime => 0.02f;
-    public static float fixedDeltaTime { get; set; } = 0.02f;
+    public static float fixedDeltaTime { get; } = 0.02f;
     public static float time => (float)Engine.time;
-    public static float unscaledTime => (float)Engine.unscaledTime;
     public static int frameCount => Engine.frame;
 }
 
@@ -53,11 +48,9 @@ public static class Resources
     // The asset with that exact path, else the one with that name.
     public static Object Load(string path, Type type) => Found(a => a.path == path, type).Find(o => true) ?? Found(a => a.asset.name == path, type).Find(o => true);
     public static Object Load(string path) => Load(path, typeof(Object));
-    public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
     // Every asset in that folder (its path starts with the folder), in registration order.
     public static Object[] LoadAll(string path, Type type) => Found(a => path.Trim('/') == "" || a.path.StartsWith(path.Trim('/') + "/"), type).ToArray();
-    public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
     public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 }
 
@@ -105,21 +98,7 @@ public sealed class WaitForSeconds : YieldInstruction
 
 public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-public class AsyncOperation : YieldInstruction
-{
-    public bool isDone => true;
-}
-
-// Waited for a frame at a time while keepWaiting (it runs as a nested routine).
-public abstract class CustomYieldInstruction : IEnumerator
-{
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
-}
+public class AsyncOperation : YieldInstruction { }
 
 public class PropertyAttribute : Attribute { }
 
@@ -138,45 +117,9 @@ public sealed class HeaderAttribute : PropertyAttribute
     public HeaderAttribute(string header) { }
 }
 
-public sealed class TooltipAttribute : PropertyAttribute
-{
-    public TooltipAttribute(string tooltip) { }
-}
-
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class SpaceAttribute : PropertyAttribute
-{
-    public SpaceAttribute(float height = 8) { }
-}
-
-public sealed class TextAreaAttribute : PropertyAttribute
-{
-    public TextAreaAttribute(int minLines = 3, int maxLines = 3) { }
-}
-
-public sealed class MultilineAttribute : PropertyAttribute
-{
-    public MultilineAttribute(int lines = 3) { }
-}
-
 public sealed class ContextMenu : Attribute
 {
     public ContextMenu(string itemName) { }
-}
-
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute
-{
-    public RequireComponent(Type requiredComponent, Type requiredComponent2 = null) { }
-}
-
-public sealed class DisallowMultipleComponent : Attribute { }
-
-public sealed class ExecuteInEditMode : Attribute { }
-
-public sealed class AddComponentMenu : Attribute
-{
-    public AddComponentMenu(string menuName) { }
 }
 
 // There is no Android here: a call is only logged.

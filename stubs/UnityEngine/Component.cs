@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines
 // and Invoke). Not Unity's code; written from its callers.
-using System;
 using System.Collections;
 
 namespace UnityEngine;
@@ -16,23 +15,13 @@ public class Component : Object
     public bool CompareTag(string t) => m_GO.tag == t;
 
     public T GetComponent<T>() => m_GO.GetComponent<T>();
-    public Component GetComponent(Type type) => m_GO.GetComponent(type);
     public T[] GetComponents<T>() => m_GO.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => m_GO.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GO.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => m_GO.GetComponentInParent<T>();
-
-    public void SendMessage(string methodName) => m_GO.SendMessage(methodName);
-    public void SendMessage(string methodName, object value) => m_GO.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => m_GO.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GO.SendMessage(methodName, value, options);
 
     // The old API's shortcuts.
     public Rigidbody rigidbody => GetComponent<Rigidbody>();
     public AudioSource audio => GetComponent<AudioSource>();
-    public Collider collider => GetComponent<Collider>();
-    public Renderer renderer => GetComponent<Renderer>();
-    public Animation animation => GetComponent<Animation>();
 
     // When the component joins an object (AddComponent or a copy).
     internal virtual void OnAttached() { }
@@ -60,8 +49,6 @@ public class Behaviour : Component
             }
         }
     }
-
-    public bool isActiveAndEnabled => m_Enabled && m_GO.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
@@ -77,32 +64,15 @@ public class MonoBehaviour : Behaviour
 
     internal override void ResetClone() { awoken = started = enabledCalled = false; }
 
-    public static void print(object message) => Debug.Log(message);
-
     // Runs the first step at once, like Unity.
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 
-    public Coroutine StartCoroutine(string methodName, object value = null)
-    {
-        IEnumerator routine = Messages.Routine(this, methodName, value);
-        if (routine == null)
-        {
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-        }
-        return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
-    }
-
     // Stops only the coroutines started by that name.
     public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.method == methodName);
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
-    public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
     public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
 
     // Calls the method by name after time seconds of game time (then every repeatRate).
     public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
     public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
     public void CancelInvoke() => Engine.invokes.ForEach(i => i.cancelled |= i.owner == this);
-    public void CancelInvoke(string methodName) => Engine.invokes.ForEach(i => i.cancelled |= i.owner == this && i.method == methodName);
-    public bool IsInvoking() => Engine.invokes.Exists(i => !i.cancelled && i.owner == this);
-    public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => !i.cancelled && i.owner == this && i.method == methodName);
 }

@@ -512,19 +512,4 @@ internal static class Messages
             Debug.LogException(e.InnerException);
         }
     }
-
-    // For StartCoroutine(name): the routine that the method returns.
-    internal static IEnumerator Routine(MonoBehaviour target, string name, object value)
-    {
-        MethodInfo mi = Array.Find(Find(target, name), x => x.GetParameters().Length <= 1 && typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
-        try
-        {
-            return (IEnumerator)mi?.Invoke(target, mi.GetParameters().Length == 0 ? null : new[] { value });
-        }
-        catch (TargetInvocationException e)
-        {
-            Debug.LogException(e.InnerException);
-            return null;
-        }
-    }
 }

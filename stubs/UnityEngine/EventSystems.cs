@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine's event system (UnityEngine.EventSystems): EventSystem, pointer data,
-// handler interfaces. Not Unity's code; written from its callers.
+// Stand-in for the Unity engine's event system (UnityEngine.EventSystems): EventSystem and pointer data.
+// Not Unity's code; written from its callers.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems;
 
-public class UIBehaviour : MonoBehaviour
-{
-    public virtual bool IsActive() => isActiveAndEnabled;
-}
+public class UIBehaviour : MonoBehaviour { }
 
 public class EventSystem : UIBehaviour
 {
@@ -27,7 +24,6 @@ public class EventSystem : UIBehaviour
 
     // Nothing is drawn here, so no UI lies under any point.
     public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
-    public bool IsPointerOverGameObject(int pointerId = -1) => false;
 }
 
 public class BaseEventData
@@ -40,43 +36,9 @@ public class PointerEventData : BaseEventData
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
     public Vector2 position { get; set; }
-    public Vector2 delta { get; set; }
-    public int pointerId { get; set; }
 }
 
 public struct RaycastResult
 {
-    public GameObject gameObject { get; set; }
-}
-
-public interface IEventSystemHandler { }
-
-public interface IPointerDownHandler : IEventSystemHandler
-{
-    void OnPointerDown(PointerEventData eventData);
-}
-
-public interface IPointerUpHandler : IEventSystemHandler
-{
-    void OnPointerUp(PointerEventData eventData);
-}
-
-public interface IPointerClickHandler : IEventSystemHandler
-{
-    void OnPointerClick(PointerEventData eventData);
-}
-
-public interface IBeginDragHandler : IEventSystemHandler
-{
-    void OnBeginDrag(PointerEventData eventData);
-}
-
-public interface IDragHandler : IEventSystemHandler
-{
-    void OnDrag(PointerEventData eventData);
-}
-
-public interface IEndDragHandler : IEventSystemHandler
-{
-    void OnEndDrag(PointerEventData eventData);
+    public GameObject gameObject { get; }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject (components, activation, messages, Find by
-// name and tag). Not Unity's code; written from its callers.
+// name). Not Unity's code; written from its callers.
 using System;
 using System.Collections.Generic;
 
@@ -14,13 +14,7 @@ public sealed class GameObject : Object
     internal bool m_Active = true, isAsset, keep;
     internal int m_Layer;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { }
-
-    public GameObject(string name, params Type[] components) : this(name, true)
-    {
-        Array.ForEach(components, t => AddComponent(t));
-    }
 
     internal GameObject(string name, bool withTransform)
     {
@@ -36,7 +30,6 @@ public sealed class GameObject : Object
     public Transform transform => m_Transform;
     public GameObject gameObject => this;
     public string tag { get; set; } = "Untagged";
-    public bool CompareTag(string t) => tag == t;
     public bool activeSelf => m_Active;
 
     // The old API's name for activeSelf.
@@ -45,7 +38,6 @@ public sealed class GameObject : Object
     // As in Unity, a layer out of 0..31 (NameToLayer of an unknown name) is refused.
     public int layer
     {
-        get => m_Layer;
         set
         {
             if (value < 0 || value > 31)
@@ -121,7 +113,6 @@ public sealed class GameObject : Object
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public Component GetComponent(Type type) => components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c));
     public T[] GetComponents<T>() => components.FindAll(c => !c.m_Destroyed && c is T).ConvertAll(c => (T)(object)c).ToArray();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => Array.Find(GetComponentsInChildren<T>(includeInactive), c => true);
 
     // This object and all below it; inactive ones only when asked.
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -144,13 +135,6 @@ public sealed class GameObject : Object
         Transform p = m_Transform.parentT;
         return c != null || p == null ? c : p.m_GO.GetComponentInParent<T>();
     }
-
-    // The old API's shortcuts.
-    public Rigidbody rigidbody => GetComponent<Rigidbody>();
-    public AudioSource audio => GetComponent<AudioSource>();
-    public Collider collider => GetComponent<Collider>();
-    public Renderer renderer => GetComponent<Renderer>();
-    public Animation animation => GetComponent<Animation>();
 
     internal bool Dispatch(string method, object value, bool hasValue)
     {
@@ -176,12 +160,8 @@ public sealed class GameObject : Object
     public void SendMessage(string methodName) => Send(methodName, null, false, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, object value) => Send(methodName, value, true, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, null, false, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => Send(methodName, value, true, options);
 
     static List<GameObject> Active(Predicate<GameObject> match) => Engine.objects.FindAll(go => go.InScene && go.activeInHierarchy && match(go));
 
     public static GameObject Find(string name) => Active(go => go.m_Name == name).Find(go => true);
-    public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-    public static GameObject FindGameObjectWithTag(string tag) => Active(go => go.tag == tag).Find(go => true);
-    public static GameObject[] FindGameObjectsWithTag(string tag) => Active(go => go.tag == tag).ToArray();
 }

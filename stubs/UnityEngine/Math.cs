@@ -10,21 +10,17 @@ public struct Vector3
     public float x, y, z;
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0) { }
 
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    public static Vector3 back => new Vector3(0, 0, -1);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
 
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public void Normalize() { this = normalized; }
 
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -32,16 +28,8 @@ public struct Vector3
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-    public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-    {
-        Vector3 d = target - current;
-        float m = d.magnitude;
-        return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
-    }
-
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -56,30 +44,12 @@ public struct Vector2
 
     public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-    public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-    public static Vector2 down => new Vector2(0, -1);
-    public static Vector2 right => new Vector2(1, 0);
-    public static Vector2 left => new Vector2(-1, 0);
-
     public float sqrMagnitude => x * x + y * y;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 }
 
 public struct Quaternion
@@ -111,7 +81,6 @@ public struct Quaternion
             }
             return Deg(Math.Asin(-m12), Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)), Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)));
         }
-        set { this = Euler(value); }
     }
 
     static Vector3 Deg(double ex, double ey, double ez)
@@ -151,9 +120,6 @@ public struct Quaternion
         Vector3 u = new Vector3(q.x, q.y, q.z), t = 2 * Vector3.Cross(u, v);
         return v + q.w * t + Vector3.Cross(u, t);
     }
-
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 }
 
 public static class Mathf
@@ -165,26 +131,13 @@ public static class Mathf
     public const float Epsilon = float.Epsilon;
 
     public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
     public static float Tan(float f) => (float)Math.Tan(f);
-    public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int v) => Math.Abs(v);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Ceil(float f) => (float)Math.Ceiling(f);
-    public static float Floor(float f) => (float)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static float Sign(float f) => f >= 0 ? 1f : -1f;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
 }
 
@@ -198,19 +151,6 @@ public static class Random
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
     public static float Range(float min, float max) => min + value * (max - min);
     public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
-
-    public static Vector2 insideUnitCircle
-    {
-        get
-        {
-            Vector2 v;
-            do
-            {
-                v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-            } while (v.sqrMagnitude > 1);
-            return v;
-        }
-    }
 }
 
 public struct Color
@@ -221,18 +161,14 @@ public struct Color
     public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
     public static Color blue => new Color(0, 0, 1);
     public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f);
     public static Color grey => gray;
-    public static Color clear => new Color(0, 0, 0, 0);
 
-    public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
     public static Color operator *(Color x, float f) => new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-    public static Color operator *(float f, Color x) => x * f;
     public static Color operator /(Color x, float f) => new Color(x.r / f, x.g / f, x.b / f, x.a / f);
     public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-5f;
     public static bool operator !=(Color x, Color y) => !(x == y);

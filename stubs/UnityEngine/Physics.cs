@@ -15,9 +15,6 @@ public class Rigidbody : Component
     public bool useGravity = true, isKinematic;
 
     public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; sleeping = false; } }
-    public Vector3 position { get => transform.position; set => transform.position = value; }
-    public void MovePosition(Vector3 p) => transform.position = p;
-    public void WakeUp() => sleeping = false;
 
     public void Sleep()
     {
@@ -63,10 +60,6 @@ public class SphereCollider : Collider
     internal override float Radius => radius;
 }
 
-public class BoxCollider : Collider { }
-
-public class CapsuleCollider : Collider { }
-
 // The other side of a contact, as its receiver sees it.
 public class Collision
 {
@@ -82,8 +75,6 @@ public struct RaycastHit
     public Collider collider;
     public Vector3 point, normal;
     public float distance;
-    public Transform transform => collider?.transform;
-    public Rigidbody rigidbody => collider?.attachedRigidbody;
 }
 
 public struct Ray
@@ -130,8 +121,6 @@ public struct LayerMask
     // Host only: names a layer, as Unity's project settings do.
     public static void AddLayer(int index, string name) => names[index] = name;
     public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] : "";
-    public static int GetMask(params string[] layerNames) => Array.ConvertAll(layerNames, NameToLayer).Where(l => l >= 0).Sum(l => 1 << l);
 }
 
 public static class Physics
@@ -154,9 +143,6 @@ public static class Physics
         ground = null;
     }
 
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) => Raycast(origin, direction, out _, maxDistance, layerMask);
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-
     // The nearest enabled non-trigger sphere in the mask that the ray enters from outside.
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
     {
@@ -173,12 +159,6 @@ public static class Physics
             }
         }
         return hitInfo.collider != null;
-    }
-
-    public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
-    {
-        return colliders.FindAll(c => c.Live && ((1 << c.m_GO.m_Layer) & layerMask) != 0
-            && (c.transform.position + c.Center - position).magnitude <= radius + c.Radius).ToArray();
     }
 
     sealed class Contact
@@ -333,12 +313,5 @@ public static class Physics
     }
 }
 
-// Holds its settings only; there is no navigation mesh here.
-public class NavMeshAgent : Behaviour
-{
-    public Vector3 destination;
-    public float speed = 3.5f;
-    public bool isStopped;
-    public void Stop() => isStopped = true;
-    public void Resume() => isStopped = false;
-}
+// There is no navigation mesh here.
+public class NavMeshAgent : Behaviour { }

@@ -65,12 +65,10 @@ public static class PlayerPrefs
     static T Get<T>(string key, T defaultValue) => Data.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
     public static void SetInt(string key, int value) => Set(key, value);
-    public static void SetFloat(string key, float value) => Set(key, value);
     public static void SetString(string key, string value) => Set(key, value ?? "");
 
     // The default when the key is missing or holds another type, as in Unity.
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-    public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
     public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
     public static bool HasKey(string key) => Data.ContainsKey(key);
 

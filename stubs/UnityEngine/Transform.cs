@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public enum Space { World, Self }
+public enum Space { Self }
 
 public class Transform : Component, IEnumerable
 {
@@ -20,10 +20,8 @@ public class Transform : Component, IEnumerable
         children = new List<Transform>();
     }
 
-    public Vector3 localPosition { get => localPos; set => localPos = value; }
-    public Quaternion localRotation { get => localRot; set => localRot = value; }
-    public Vector3 localScale { get => localScl; set => localScl = value; }
-    public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
+    public Vector3 localPosition { set => localPos = value; }
+    public Vector3 localScale { set => localScl = value; }
     public Vector3 position
     {
         get => parentT == null ? localPos : parentT.TransformPoint(localPos);
@@ -36,11 +34,9 @@ public class Transform : Component, IEnumerable
         set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
     }
 
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 eulerAngles { get => rotation.eulerAngles; }
     public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
+    public Vector3 forward { get => rotation * Vector3.forward; }
 
     public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
     public Vector3 InverseTransformPoint(Vector3 p) => Vector3.Scale(Inv(lossyScale), Quaternion.Inverse(rotation) * (p - position));
@@ -58,11 +54,6 @@ public class Transform : Component, IEnumerable
             rotation = Quaternion.Euler(eulers) * rotation;
         }
     }
-
-    public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-    public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-    public void LookAt(Transform target) => LookAt(target.position);
-    public void LookAt(Vector3 point) => rotation = point == position ? rotation : Quaternion.LookRotation(point - position);
 
     public Transform parent { get => parentT; set => SetParent(value, true); }
     public void SetParent(Transform p) => SetParent(p, true);
@@ -93,7 +84,6 @@ public class Transform : Component, IEnumerable
     public Transform root => parentT == null ? this : parentT.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
     public bool IsChildOf(Transform p) => this == p || (parentT != null && parentT.IsChildOf(p));
 
     public void SetSiblingIndex(int index)
@@ -105,26 +95,8 @@ public class Transform : Component, IEnumerable
         }
     }
 
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public void DetachChildren() => System.Array.ForEach(children.ToArray(), ch => ch.SetParent(null));
-
-    // A child by name, or by a path such as "Body/Turret".
-    public Transform Find(string n)
-    {
-        int slash = n.IndexOf('/');
-        Transform ch = children.Find(c => c.m_GO.name == (slash < 0 ? n : n.Substring(0, slash)));
-        return slash < 0 || ch == null ? ch : ch.Find(n.Substring(slash + 1));
-    }
-
     // The children as they are now (a copy, so the loop may reparent them).
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 }
 
-public class RectTransform : Transform
-{
-    public Vector2 sizeDelta = new Vector2(100, 100), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-
-    // Kept as the local x and y (there is no layout here).
-    public Vector2 anchoredPosition { get => localPos; set => localPos = new Vector3(value.x, value.y, localPos.z); }
-}
+public class RectTransform : Transform { }
