@@ -31,6 +31,29 @@ public abstract class SceneTest
         return Commands.Find(name).GetComponent<Text>().text;
     }
 
+    // What the start prints while the play runs, as its user reads it.
+    protected static string Log(System.Action play)
+    {
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            play();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
+    // The visible texts, as the show command prints them.
+    protected static string Shown()
+    {
+        return Log(() => Run("show"));
+    }
+
     protected static T Find<T>() where T : Object
     {
         return Object.FindObjectOfType<T>();

@@ -1,0 +1,235 @@
+// Jobs 1-6: a mission, driving and shooting, shells, the explosive barrel, active protection and
+// active repair, played in Level1 (enemies at (10,0,0), (0,0,10) and (2,0,-10) beside the barrel).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests : SceneTest
+{
+    [Fact]
+    public void MissionStartsOnClickPausesAndIsWonWhenEveryEnemyIsDestroyed()
+    {
+        Run("load Level1", "frames 5");
+        Assert.Equal("3", TextOf("EnemyCounter"));
+        Assert.Contains("StartText: Click to start", Shown());
+        Assert.Equal(0f, Time.timeScale);
+        Run("click");
+        Assert.DoesNotContain("StartText", Shown());
+        Assert.Equal(1f, Time.timeScale);
+        TankController tank = Find<TankController>();
+        Run("key Escape");
+        Assert.Contains("PauseText: Paused", Shown());
+        Assert.True(tank.BlockedControl);
+        Run("key Escape");
+        Assert.DoesNotContain("PauseText", Shown());
+        Assert.Contains("onGamePause", Log(() => Run("press Gameplay OnPauseClick")));
+        Assert.Contains("PauseText: Paused", Shown());
+        Assert.True(tank.BlockedControl);
+        Run("press Gameplay OnPauseClick");
+        Assert.False(tank.BlockedControl);
+        string log = Log(() =>
+        {
+            KillAllEnemies();
+            Run("frames 120");
+        });
+        Assert.Contains("onGameOver", log);
+        Assert.Contains("Ad shown", log);
+        Assert.Contains("WinText: Mission complete", Shown());
+        Assert.Equal("0", TextOf("EnemyCounter"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Level1"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void OnlyTheFirstResultCounts(bool winFirst)
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Run("click");
+        TankController tank = Find<TankController>();
+        // Win then loss, or loss then win, in the same frame.
+        if (winFirst)
+        {
+            KillAllEnemies();
+        }
+        tank.AddDamage(10, false);
+        KillAllEnemies();
+        Run("frames 120");
+        string screen = Shown();
+        Assert.Equal(winFirst, screen.Contains("WinText: Mission complete"));
+        Assert.Equal(!winFirst, screen.Contains("LoseText: Mission failed"));
+        Assert.Equal(winFirst, Find<Gameplay>().WinStatus);
+    }
+
+    [Fact]
+    public void TankDrivesAimsAtTheTapFiresAndExplodesAtZeroLives()
+    {
+        Run("load Level1", "frames 5", "click");
+        TankController tank = Find<TankController>();
+        EnemyAI enemy = EnemyAt(10, 0);
+        Run("tap 600 240");
+        Assert.True(tank.cannon.transform.forward.x > 0.99f);
+        Assert.Contains(Object.FindObjectsOfType<BaseBullet>(), b => b.owner == tank);
+        Run("drag JoystickLeft 100 40", "frames 10", "release JoystickLeft");
+        Assert.True(tank.transform.position.z < -0.5f);
+        Run("frames 20");
+        Assert.Contains(Find<bl_HUDText>().Texts, t => t.Target == enemy.transform && t.Text.StartsWith("-"));
+        Assert.True(enemy.health < 3);
+        // The enemies' shells take the tank's 5 lives.
+        Run("frames 800");
+        Assert.False(tank.IsAlove());
+        Assert.False(tank.body.GetComponent<Collider>().enabled);
+    }
+
+    [Fact]
+    public void MortarBombLandsNearTheTappedGroundPoint()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Find<PlayerEquipment>().DefaultTank = "Tank2";
+        Run("frames 2", "click", "tap 300 340", "frames 100");
+        Vector3 p = GameObject.Find("MortarShell(Clone)").transform.position;
+        Assert.True(Vector2.Distance(new Vector2(p.x, p.z), new Vector2(-5, 5)) < 1, p.ToString());
+    }
+
+    [Theory]
+    [InlineData(0f, 2f)]
+    [InlineData(1f, 1f)]
+    public void BlastDamageIsCriticalOnlyWithACriticalFactor(float criticalFactor, float healthLeft)
+    {
+        Run("load Level1", "frames 5");
+        EnemyAI enemy = EnemyAt(10, 0);
+        BaseBullet bomb = Bomb(enemy.transform.position);
+        bomb.criticalChance = 1;
+        bomb.criticalFactor = criticalFactor;
+        bomb.OnProjectileSeekAndKIlled();
+        Assert.Equal(healthLeft, enemy.health);
+    }
+
+    [Fact]
+    public void BlastReachesRadiusTimesBlastFactor()
+    {
+        Run("load Level1", "frames 5");
+        // Radius 3 times 2: the enemy 4.5 away is hit, the one 11.4 away is not.
+        BaseBullet bomb = Bomb(new Vector3(10, 0, 4.5f));
+        bomb.criticalFactor = 0;
+        bomb.blastAddtive = 2;
+        bomb.OnProjectileSeekAndKIlled();
+        Assert.Equal(2f, EnemyAt(10, 0).health);
+        Assert.Equal(3f, EnemyAt(0, 10).health);
+    }
+
+    [Fact]
+    public void VampireHealsOnlyOnAKill()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Run("click");
+        TankController tank = Find<TankController>();
+        EnemyAI enemy = EnemyAt(10, 0);
+        tank.lifes = 2;
+        Run("tap 600 240", "frames 60");
+        Assert.True(enemy.health < 3);
+        Assert.Equal(2f, tank.lifes);
+        enemy.health = 0.5f;
+        Run("tap 600 240", "frames 30");
+        Assert.True(enemy == null);
+        // Heals livesMax 5 times vampireFactor 0.1.
+        Assert.Equal(2.5, tank.lifes, 3);
+    }
+
+    [Fact]
+    public void MineGoesOffWhenItsFuseEnds()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Run("click");
+        GameObject go = new GameObject("Mine");
+        go.transform.position = new Vector3(8, 0, 0);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<SphereCollider>();
+        go.AddComponent<Mine>().radius = 3;
+        // Touching the ground does not set it off; its 5 s fuse does.
+        Run("frames 240");
+        Assert.Equal(3f, EnemyAt(10, 0).health);
+        Run("frames 20");
+        Assert.True(EnemyAt(10, 0).health < 3);
+    }
+
+    [Fact]
+    public void ShotBarrelDamagesTheEnemyInItsRadiusAndIsGone()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Run("click", "tap 400 80", "frames 60");
+        Assert.Null(GameObject.Find("Barrel"));
+        Assert.Equal(2f, EnemyAt(2, -10).health);
+        Assert.Equal(3f, EnemyAt(10, 0).health);
+        // A shell also breaks what is tagged Breakable: the crate.
+        Run("tap 200 240", "frames 30");
+        Assert.Null(GameObject.Find("Crate"));
+    }
+
+    [Fact]
+    public void ActiveProtectionShootsDownShellsWhileItHasAmmo()
+    {
+        Run("load Level1", "frames 5", "press ShopInterface OnCallSkillsTab", "press SkillUI IncreseSkill Skill_ActiveProtection");
+        Run("load Level1", "frames 5");
+        ActivePRO pro = Find<ActivePRO>();
+        Assert.Equal(2, pro._ammoCount);
+        // The three enemies fire at once; two shells are shot down, the third hits.
+        Run("click", "frames 40");
+        Assert.Equal(2, Find<bl_HUDText>().Texts.Count(t => t.Text == "Intercepted!"));
+        Assert.Equal(0, pro._ammoCount);
+        Assert.True(Find<TankController>().lifes < 5);
+    }
+
+    [Fact]
+    public void ActiveRepairHealsInTicksBelowItsFraction()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        TankController tank = Find<TankController>();
+        tank.GetComponent<ActiveRepair>().SetRepairForce(0.5f);
+        Run("click");
+        tank.AddDamage(2, false);
+        Run("frames 60");
+        Assert.Equal(3f, tank.lifes);
+        // 2 of 5 is below half: 0.5 a second for three ticks.
+        tank.AddDamage(1, false);
+        Run("frames 55");
+        Assert.Equal(2.5f, tank.lifes);
+        Assert.Contains(Find<bl_HUDText>().Texts, t => t.Text == "Repair started");
+        Run("frames 200");
+        Assert.Equal(3.5f, tank.lifes);
+        Assert.Equal("4/5", TextOf("PlayerHealth"));
+    }
+
+    static EnemyAI EnemyAt(float x, float z)
+    {
+        return Object.FindObjectsOfType<EnemyAI>().Single(e => Vector3.Distance(e.transform.position, new Vector3(x, 0, z)) < 1);
+    }
+
+    static BaseBullet Bomb(Vector3 at)
+    {
+        GameObject prefab = Find<Shop>().GetUpgradeItem("Mortar").RefabToReplace;
+        return ((GameObject)Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<BaseBullet>();
+    }
+
+    static void HoldEnemyFire()
+    {
+        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
+        {
+            enemy.enabled = false;
+        }
+    }
+
+    static void KillAllEnemies()
+    {
+        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
+        {
+            enemy.AddDamage(10);
+        }
+    }
+}
