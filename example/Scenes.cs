@@ -167,8 +167,8 @@ public static partial class Scenes
         ShopItem item = Add<ShopItem>("ShopItem", ui.ScrollContentRect, default, false);
         item.gameObject.AddComponent<Image>();
         item.Icon = Add<Image>("Icon", item);
-        item.PriceText = Txt("PriceText", item);
         item.Price = Go("Price", item);
+        item.PriceText = Txt("PriceText", item.Price);
         item.Bought = Txt("Bought", item, "Bought").gameObject;
         item.Equiped = Txt("Equiped", item, "Equipped").gameObject;
         ui.ItemReference = item.gameObject;
