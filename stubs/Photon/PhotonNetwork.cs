@@ -15,8 +15,7 @@ public enum ConnectionState
 public enum PhotonTargets
 {
     All,
-    Others,
-    OthersBuffered
+    Others
 }
 
 public static class PhotonNetwork

@@ -42,12 +42,12 @@ public class PhotonView : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// All runs the [PunRPC] method here, sent by the local player; Others and OthersBuffered
-    /// reach no one (there are no other real clients).
+    /// All runs the [PunRPC] method here, sent by the local player; Others reaches no one
+    /// (there are no other real clients).
     /// </summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered)
+        if (target == PhotonTargets.Others)
         {
             return;
         }

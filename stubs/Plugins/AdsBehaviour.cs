@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class AdsBehaviour : MonoBehaviour
 {
-    public bool CampaignReady = true;
+    public bool CampaignReady;
 
     public bool AnyCampingIsReady()
     {

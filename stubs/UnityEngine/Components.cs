@@ -37,15 +37,13 @@ public class Camera : Behaviour
 
 public class AudioClip : Object { }
 
-// Keeps the play state.
+// Nothing is heard here: playing does nothing.
 public class AudioSource : Behaviour
 {
-    double started = double.NegativeInfinity;
-
     public AudioClip clip { get; set; }
-    public void Play() => started = Engine.unscaledTime;
-    public void Pause() => started = double.NegativeInfinity;
-    public void Stop() => started = double.NegativeInfinity;
+    public void Play() { }
+    public void Pause() { }
+    public void Stop() { }
     public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 }
 

@@ -81,7 +81,7 @@ internal static class Engine
     static readonly List<(Object obj, double due)> destroys = new();
     internal static string levelName = "";
     internal static int levelIndex, frame;
-    internal static double time, unscaledTime;
+    internal static double time;
     static string pendingLoad;
     static bool building, inFrame, inEndOfFrame;
     static int buildStart;
@@ -148,7 +148,6 @@ internal static class Engine
         inFrame = false;
         Input.EndFrame();
         time += Time.deltaTime;
-        unscaledTime += 0.02;
         frame++;
         objects.RemoveAll(go => go.m_Destroyed);
         behaviours.RemoveAll(b => b.m_Destroyed);
@@ -342,7 +341,7 @@ internal static class Engine
         pendingLoad = null;
         levelName = "";
         levelIndex = frame = 0;
-        time = unscaledTime = 0;
+        time = 0;
         Time.timeScale = 1;
     }
 
