@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The perk screen: one text listing every perk's name, level and description, refreshed on
-/// Start and after each raise. Buttons call IncreseSkill with a perk id.
+/// Start and after each raise. Buttons call IncreseSkill with a perk id; a raise is paid with the
+/// perk's skill points.
 /// </summary>
 public class SkillUIBehaviour : MonoBehaviour
 {
@@ -22,7 +23,19 @@ public class SkillUIBehaviour : MonoBehaviour
             Debug.LogError("No skill: " + id);
             return;
         }
+        // A raise costs the perk's points; without them nothing is raised or spent.
+        SkillSystemPointsCollector points = FindObjectOfType<SkillSystemPointsCollector>();
+        if (points.SkillPoints < skill._cost)
+        {
+            OnIncreseFailed();
+            return;
+        }
+        int level = skill.Level;
         skill.IncreseSkill();
+        if (skill.Level > level)
+        {
+            points.SkillPoints -= skill._cost;
+        }
     }
 
     public void OnIncreseCompleted()

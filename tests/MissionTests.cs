@@ -174,7 +174,9 @@ public class MissionTests : SceneTest
     [Fact]
     public void ActiveProtectionShootsDownShellsWhileItHasAmmo()
     {
-        Run("load Level1", "frames 5", "press ShopInterface OnCallSkillsTab", "press SkillUI IncreseSkill Skill_ActiveProtection");
+        Run("load Level1", "frames 5");
+        EarnSkillPoints(1);
+        Run("press SkillUI IncreseSkill Skill_ActiveProtection");
         Run("load Level1", "frames 5");
         ActivePRO pro = Find<ActivePRO>();
         Assert.Equal(2, pro._ammoCount);

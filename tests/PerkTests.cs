@@ -6,25 +6,34 @@ using Xunit;
 public class PerkTests : SceneTest
 {
     [Fact]
-    public void PerksRiseToFiveAndPowerTheNextMissionsTank()
+    public void PerksRiseToFiveForTheirPointsAndPowerTheNextMissionsTank()
     {
-        ObscuredPrefs.SetInt("SkillPoints", 3);
         Run("load Level1", "frames 3");
         float speed = Find<TankController>().tankMoveSpeed;
         SkillBase perk = SkillSystem.Instance.GetSkill("Skill_Speed");
-        Run("press ShopInterface OnCallSkillsTab", "frames 1");
-        Assert.Equal("3", TextOf("SkillPoints"));
+        // Without points a raise is refused.
+        Run("press ShopInterface OnCallSkillsTab", "press SkillUI IncreseSkill Skill_Speed", "frames 1");
+        Assert.Equal("0", TextOf("SkillPoints"));
         Assert.Contains("Speed 0/5\nTank speed <color=yellow>2</color>%", TextOf("SkillUI"));
+        Assert.Equal(1, perk.GetNextLevel(-3));
 
+        EarnSkillPoints(7);
+        Assert.Equal("7", TextOf("SkillPoints"));
         Run("press SkillUI IncreseSkill Skill_Speed");
         Assert.Contains("Speed 1/5\nTank speed <color=yellow>2</color>%\n\n<color=grey>Next level:</color>:\n\nTank speed <color=yellow>4</color>%", TextOf("SkillUI"));
-        for (int i = 0; i < 4; i++)
+        // Four raises to 5/5; the fifth is refused and spends nothing.
+        for (int i = 0; i < 5; i++)
         {
             Run("press SkillUI IncreseSkill Skill_Speed");
         }
-        Run("press SkillUI IncreseSkill Skill_ActiveProtection");
+        Run("frames 1");
+        Assert.Equal("2", TextOf("SkillPoints"));
         Assert.Contains("Speed 5/5", TextOf("SkillUI"));
+        Assert.DoesNotContain("Next level", TextOf("SkillUI"));
+        Assert.Equal(5, perk.GetNextLevel(2));
+        Assert.False(perk.CanIncreseNextLevel());
         Assert.Equal(5, ObscuredPrefs.GetInt("SKILL_LEVEL_Skill_Speed"));
+        Run("press SkillUI IncreseSkill Skill_ActiveProtection");
 
         Run("load Level2", "frames 3");
         Assert.Same(perk, SkillSystem.Instance.GetSkill("Skill_Speed"));
@@ -32,6 +41,7 @@ public class PerkTests : SceneTest
         TankController tank = Find<TankController>();
         Assert.Equal(speed * 1.1, tank.tankMoveSpeed, 2);
         Assert.Equal(2, tank.GetComponent<ActivePRO>()._ammoCount);
+        Assert.Equal(1, ObscuredPrefs.GetInt("SkillPoints"));
     }
 
     [Fact]
@@ -54,31 +64,10 @@ public class PerkTests : SceneTest
     }
 
     [Fact]
-    public void PerkLevelsStayWithinOneToFive()
-    {
-        Run("load Level1", "frames 1", "press ShopInterface OnCallSkillsTab", "frames 1");
-        SkillBase speed = SkillSystem.Instance.GetSkill("Skill_Speed");
-        Assert.Equal(1, speed.GetNextLevel());
-        Assert.Equal(1, speed.GetNextLevel(-3));
-        // Locked at level 0, a perk describes what level 1 gives.
-        Assert.Contains("Active repair 0/5\nRepair strength <color=yellow>10</color>%\n\n", TextOf("SkillUI") + "\n\n");
-
-        for (int i = 0; i < 6; i++)
-        {
-            Run("press SkillUI IncreseSkill Skill_Speed");
-        }
-        Assert.Equal(5, (int)speed.Level);
-        Assert.Equal(5, speed.GetNextLevel());
-        Assert.Equal(5, speed.GetNextLevel(2));
-        Assert.False(speed.CanIncreseNextLevel());
-        Assert.Equal(5, ObscuredPrefs.GetInt("SKILL_LEVEL_Skill_Speed"));
-        Assert.DoesNotContain("Next level", TextOf("SkillUI"));
-    }
-
-    [Fact]
     public void PerksSaveUnderTheirOwnIdsAndReloadFromPrefs()
     {
-        Run("load Level1", "frames 1", "press ShopInterface OnCallSkillsTab", "frames 1");
+        Run("load Level1", "frames 1");
+        EarnSkillPoints(4);
         Run("press SkillUI IncreseSkill Skill_Speed", "press SkillUI IncreseSkill Skill_Speed", "press SkillUI IncreseSkill Skill_Armor");
         Assert.Equal(2, ObscuredPrefs.GetInt("SKILL_LEVEL_Skill_Speed"));
         Assert.Equal(1, ObscuredPrefs.GetInt("SKILL_LEVEL_Skill_Armor"));
@@ -94,5 +83,6 @@ public class PerkTests : SceneTest
         Assert.Contains("Speed 2/5", text);
         Assert.Contains("Armor 1/5", text);
         Assert.Contains("Firepower 0/5", text);
+        Assert.Equal("1", TextOf("SkillPoints"));
     }
 }

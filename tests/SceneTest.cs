@@ -54,6 +54,24 @@ public abstract class SceneTest
         return Log(() => Run("show"));
     }
 
+    // Skill points as a player earns them: the bonus tab's ad reward, then back to the perk screen.
+    protected static void EarnSkillPoints(int count)
+    {
+        Run("press ShopInterface OnCallBonusShop");
+        for (int i = 0; i < count; i++)
+        {
+            Run("press Bonus FreeSkills", "press MessageBox OnAccept");
+        }
+        Run("press ShopInterface OnCallSkillsTab", "frames 1");
+    }
+
+    // Taps where a world point is seen: the camera looks down, 20 pixels a world unit.
+    protected static void TapAt(Vector3 p)
+    {
+        Vector3 cam = Camera.main.transform.position;
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", 400 + (p.x - cam.x) * 20, 240 + (p.z - cam.z) * 20));
+    }
+
     protected static T Find<T>() where T : Object
     {
         return Object.FindObjectOfType<T>();
