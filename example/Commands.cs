@@ -35,10 +35,10 @@ public static class Commands
                 EngineHost.Frame();
                 break;
             case "drag":
-                Find(w[1]).SendMessage("OnDrag", Pointer(Number(w[2]), Number(w[3])));
+                Find(w[1]).GetComponent<IDragHandler>().OnDrag(Pointer(Number(w[2]), Number(w[3])));
                 break;
             case "release":
-                Find(w[1]).SendMessage("OnPointerUp", Pointer(0, 0));
+                Find(w[1]).GetComponent<IPointerUpHandler>().OnPointerUp(Pointer(0, 0));
                 break;
             case "press":
                 Press(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);

@@ -107,6 +107,7 @@ public static partial class Scenes
         go.AddComponent<AudioSource>();
         go.AddComponent<DrawTankShadow>().shadow = Go("Shadow", go);
         tank.body = Go("body", go).transform;
+        tank.body.tag = "Player";
         tank.body.gameObject.AddComponent<SphereCollider>().radius = 1;
         tank.cannon = Gun(go, bullet, reload, mortar);
         Go("Antenna", go, default, false);

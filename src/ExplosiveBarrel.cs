@@ -9,6 +9,8 @@ public class ExplosiveBarrel : MonoBehaviour {
 
 	public void Explode()
 	{
+		if(exploded)
+			return;
 		exploded = true;
 		GameObject exp = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 		if(radius > 0)

@@ -3,9 +3,9 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// An on-screen stick. A drag gives offset, the pointer's distance from the stick's centre (its
-/// position in screen pixels) over radius, clamped to -1..1 per axis; letting go centres it.
+/// position in screen pixels) over radius, its length clamped to 1; letting go centres it.
 /// </summary>
-public class Joystick : MonoBehaviour
+public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler
 {
     public bool isMoving;
     public Vector2 offset;
@@ -14,7 +14,7 @@ public class Joystick : MonoBehaviour
     public void OnDrag(PointerEventData e)
     {
         Vector3 centre = transform.position;
-        offset = new Vector2(Mathf.Clamp((e.position.x - centre.x) / radius, -1f, 1f), Mathf.Clamp((e.position.y - centre.y) / radius, -1f, 1f));
+        offset = Vector2.ClampMagnitude(new Vector2((e.position.x - centre.x) / radius, (e.position.y - centre.y) / radius), 1f);
         isMoving = true;
     }
 

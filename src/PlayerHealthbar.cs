@@ -30,6 +30,6 @@ public class PlayerHealthbar : MonoBehaviour
         {
             return;
         }
-        lifesText.text = Mathf.Max(0, Mathf.Ceil(tank.Lifes)) + "/" + tank.livesMax;
+        lifesText.text = Mathf.Max(0, Mathf.CeilToInt(tank.Lifes)) + "/" + tank.livesMax;
     }
 }

@@ -516,6 +516,7 @@ if(_multiplayer!=null&&!NetworkView.isMine)
 return;
 var damage=power*damageOnArmorFactor;
 lifes-=damage;
+UpdateLifes();
 if(_hUDRoot!=null){
 _hUDRoot.NewText("-"+damage.ToString(),body.transform,critical?Color.yellow:Color.red,critical?24:16,60,-1,2.2f,bl_Guidance.LeftDown);
 }
@@ -647,17 +648,27 @@ StartCoroutine(RepsawnLocalyCorutine());
 }
 public void RepairTank(){
 lifes=livesMax;
+UpdateLifes();
 }
 public void RepairTank(float value){
 lifes+=value;
 if(lifes>=livesMax){
 lifes=livesMax;
 }
+UpdateLifes();
+}
+private void UpdateLifes(){
+this.UpdateNetworkHealth();
+if(lifeBar!=null){
+lifeBar.ResetLives();
+lifeBar.HideLife(Mathf.CeilToInt(lifes));
+}
 }
 IEnumerator  RepsawnLocalyCorutine(){
 yield return new WaitForSeconds(1.0f);
 RespawnLocaly();
 lifes=livesMax;
+this.UpdateNetworkHealth();
 if(lifeBar!=null){
 lifeBar.ResetLives();
 }

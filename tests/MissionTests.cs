@@ -17,11 +17,19 @@ public class MissionTests : SceneTest
         Assert.DoesNotContain("StartText", Shown());
         Assert.Equal(1f, Time.timeScale);
         TankController tank = Find<TankController>();
-        Run("key Escape");
+        Run("drag JoystickLeft 100 160", "frames 10", "tap 600 240", "frames 2", "key Escape");
         Assert.Contains("PauseText: Paused", Shown());
         Assert.True(tank.BlockedControl);
-        Run("key Escape");
+        // The pause holds the moving tank and its shell in flight.
+        BaseBullet shell = Find<BaseBullet>();
+        Vector3 tankAt = tank.transform.position, shellAt = shell.transform.position;
+        Run("frames 100");
+        Assert.Equal(tankAt, tank.transform.position);
+        Assert.Equal(shellAt, shell.transform.position);
+        Run("key Escape", "frames 1", "release JoystickLeft");
         Assert.DoesNotContain("PauseText", Shown());
+        Assert.NotEqual(tankAt, tank.transform.position);
+        Assert.NotEqual(shellAt, shell.transform.position);
         Assert.Contains("onGamePause", Log(() => Run("press Gameplay OnPauseClick")));
         Assert.Contains("PauseText: Paused", Shown());
         Assert.True(tank.BlockedControl);
@@ -53,10 +61,11 @@ public class MissionTests : SceneTest
         {
             KillAllEnemies();
         }
-        tank.AddDamage(10, false);
+        tank.AddDamage(5.5f, false);
         KillAllEnemies();
         Run("frames 120");
         string screen = Shown();
+        Assert.Contains("PlayerHealth: 0/5", screen);
         Assert.Equal(winFirst, screen.Contains("WinText: Mission complete"));
         Assert.Equal(!winFirst, screen.Contains("LoseText: Mission failed"));
         Assert.Equal(winFirst, Find<Gameplay>().WinStatus);
@@ -71,7 +80,10 @@ public class MissionTests : SceneTest
         Run("tap 600 240");
         Assert.True(tank.cannon.transform.forward.x > 0.99f);
         Assert.Contains(Object.FindObjectsOfType<BaseBullet>(), b => b.owner == tank);
-        Run("drag JoystickLeft 100 40", "frames 10", "release JoystickLeft");
+        // A diagonal drag drives at a straight one's top speed, 250 x 0.02.
+        Run("drag JoystickLeft 200 0", "frames 10");
+        Assert.Equal(5f, tank.rigidbody.velocity.magnitude, 3);
+        Run("release JoystickLeft");
         Assert.True(tank.transform.position.z < -0.5f);
         Run("frames 20");
         Assert.Contains(Find<bl_HUDText>().Texts, t => t.Target == enemy.transform && t.Text.StartsWith("-"));
@@ -172,6 +184,18 @@ public class MissionTests : SceneTest
     }
 
     [Fact]
+    public void BombOnTheBarrelExplodesItOnce()
+    {
+        Run("load Level1", "frames 5");
+        HoldEnemyFire();
+        Bomb(new Vector3(0, 1.5f, -8)).criticalFactor = 0;
+        Run("click", "frames 30");
+        // The bomb's blast and the barrel's, 1 each.
+        Assert.Null(GameObject.Find("Barrel"));
+        Assert.Equal(1f, EnemyAt(2, -10).health);
+    }
+
+    [Fact]
     public void ActiveProtectionShootsDownShellsWhileItHasAmmo()
     {
         Run("load Level1", "frames 5");
@@ -198,6 +222,7 @@ public class MissionTests : SceneTest
         tank.AddDamage(2, false);
         Run("frames 60");
         Assert.Equal(3f, tank.lifes);
+        Assert.Equal(3, LivesShown());
         // 2 of 5 is below half: 0.5 a second for three ticks.
         tank.AddDamage(1, false);
         Run("frames 55");
@@ -206,6 +231,12 @@ public class MissionTests : SceneTest
         Run("frames 200");
         Assert.Equal(3.5f, tank.lifes);
         Assert.Equal("4/5", TextOf("PlayerHealth"));
+        Assert.Equal(4, LivesShown());
+    }
+
+    static int LivesShown()
+    {
+        return Find<LifeBar>().lifeImages.Count(i => i.enabled);
     }
 
     static EnemyAI EnemyAt(float x, float z)

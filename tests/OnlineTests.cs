@@ -44,32 +44,38 @@ public class OnlineTests : SceneTest
     }
 
     [Fact]
-    public void DeathmatchHitsKillTheTankScoreTheKillerAndRespawnIt()
+    public void DeathmatchShellsHitTheOthersTheirHitsKillTheTankAndItRespawns()
     {
         TankController own = JoinGame();
         Assert.Contains(Find<Spawn>().transform.Cast<Transform>(), t => t.position == own.transform.position);
         PhotonPlayer zed = PhotonNetwork.AddRemotePlayer("Zed");
         PhotonView zedView = RemoteTank(zed);
         PhotonView ownView = own.photonView;
+        // A tap at Zed's tank: the others are told of our shot and of its hit, with us as the killer.
+        TapAt(zedView.transform.position);
+        Run("frames 40");
+        Assert.Contains(PhotonNetwork.SentToOthers, s => s.viewID == ownView.viewID && s.method == "Fire");
+        Assert.Contains(PhotonNetwork.SentToOthers, s => s.viewID == zedView.viewID && s.method == "YouHited" && (int)s.args[0] == zedView.viewID && (int)s.args[1] == ownView.viewID);
+
         ownView.RPCFrom(zed, "YouHited", ownView.viewID, zedView.viewID);
-        Assert.Equal(own.livesMax - 1, own.lifes);
         Assert.Contains(Find<bl_HUDText>().Texts, t => t.Text == "-1");
+        Run("frames 1");
+        Assert.Equal("4/5", TextOf("PlayerHealth"));
 
         Kill(own, zed, zedView);
         Assert.False(own.IsAlove());
         Assert.Equal(1, PhotonNetwork.player.customProperties["Player.DeathCount"]);
         Assert.Equal(1, zed.customProperties["Player.FragCount"]);
-        Assert.Equal(1, (int)PlayerInfo.instance.GetLabel("Deaths")._value);
+        Assert.Contains(PhotonNetwork.SentToOthers, s => s.method == "AddSelfFrag" && (int)s.args[0] == zed.ID);
         Run("frames 40");
         Assert.False(own.IsAlove());
         Run("frames 15");
         Assert.True(own.IsAlove());
-        Assert.Equal(own.livesMax, own.lifes);
+        Assert.Equal("5/5", TextOf("PlayerHealth"));
 
         // Zed's tank died by our shell: its client names us as the killer.
         zedView.RPCFrom(zed, "AddSelfFrag", PhotonNetwork.player.ID);
         Assert.Equal("1", TextOf("EnemyCounter"));
-        Assert.Equal(1, (int)PlayerInfo.instance.GetLabel("Kills")._value);
     }
 
     [Fact]

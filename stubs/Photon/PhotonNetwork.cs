@@ -35,6 +35,9 @@ public static class PhotonNetwork
     private static int lastViewNumber;
     private static PhotonHandler handler;
 
+    // Stand-in for the other clients: the RPCs that this client sent them, as view id, method and arguments.
+    public static readonly List<(int viewID, string method, object[] args)> SentToOthers = new List<(int, string, object[])>();
+
     public static ConnectionState connectionState
     {
         get
@@ -115,7 +118,7 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// Leaves the room and forgets rooms, remote players, views and queued RPCs (tests call it
+    /// Leaves the room and forgets rooms, remote players, views, sent and queued RPCs (tests call it
     /// between tests). The next local player starts with no custom properties.
     /// </summary>
     public static void Disconnect()
@@ -124,6 +127,7 @@ public static class PhotonNetwork
         rooms.Clear();
         views.Clear();
         messages.Clear();
+        SentToOthers.Clear();
         queueRunning = true;
         localPlayer = null;
         nextPlayerId = 2;

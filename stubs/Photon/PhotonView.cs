@@ -42,11 +42,12 @@ public class PhotonView : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// All runs the [PunRPC] method here, sent by the local player; Others reaches no one
-    /// (there are no other real clients).
+    /// All runs the [PunRPC] method here, sent by the local player; Others reaches no real client,
+    /// and both are kept in PhotonNetwork.SentToOthers for the stand-in's remote clients.
     /// </summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
+        PhotonNetwork.SentToOthers.Add((viewID, methodName, parameters));
         if (target == PhotonTargets.Others)
         {
             return;

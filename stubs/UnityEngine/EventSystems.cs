@@ -38,6 +38,17 @@ public class PointerEventData : BaseEventData
     public Vector2 position { get; set; }
 }
 
+// The events that the event system sends only to the components that declare their handler.
+public interface IDragHandler
+{
+    void OnDrag(PointerEventData eventData);
+}
+
+public interface IPointerUpHandler
+{
+    void OnPointerUp(PointerEventData eventData);
+}
+
 public struct RaycastResult
 {
     public GameObject gameObject { get; }

@@ -47,6 +47,7 @@ public struct Vector2
     public float sqrMagnitude => x * x + y * y;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+    public static Vector2 ClampMagnitude(Vector2 v, float max) => v.magnitude > max ? new Vector2(v.x * max / v.magnitude, v.y * max / v.magnitude) : v;
 
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -135,6 +136,7 @@ public static class Mathf
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Max(float a, float b) => a > b ? a : b;
     public static float Ceil(float f) => (float)Math.Ceiling(f);
+    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
