@@ -73,27 +73,50 @@ public static class Commands
         return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
     }
 
-    // A button press: the message goes to the object, its argument converted to the receiver's type.
+    // A button press: the message goes to the object or, when none of its components has the
+    // method, to the nearest parent that has it (a button wired to a method of its panel); an
+    // argument is converted to the receiver's type.
     static void Press(GameObject target, string method, string arg)
     {
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            if (Methods(t.gameObject, method).Any())
+            {
+                target = t.gameObject;
+                break;
+            }
+        }
+        MethodInfo m = Methods(target, method).FirstOrDefault(mi => mi.GetParameters().Length == 1);
         if (arg == null)
         {
             target.SendMessage(method);
-            return;
         }
-        foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+        else if (m != null)
+        {
+            target.SendMessage(method, Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture));
+        }
+        else
+        {
+            target.SendMessage(method, arg);
+        }
+    }
+
+    // The methods of that name in the object's behaviours, each class's own, up its class chain.
+    static IEnumerable<MethodInfo> Methods(GameObject go, string method)
+    {
+        foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
         {
             for (Type t = behaviour.GetType(); t != null; t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (m != null && m.GetParameters().Length == 1)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    target.SendMessage(method, Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture));
-                    return;
+                    if (m.Name == method)
+                    {
+                        yield return m;
+                    }
                 }
             }
         }
-        target.SendMessage(method, arg);
     }
 
     // The scene's active objects in hierarchy order: roots as created, children in sibling order.

@@ -20,6 +20,17 @@ public static partial class Scenes
         mortarShell = Shell("MortarShell", true, 3);
         enemyShell = Shell("EnemyShell", false, 0);
         enemyShell.GetComponent<MortarBomb>().power = 0.5f;
+        // The mine weapon's shell: speed 0, so it lies where it is laid until a target touches it
+        // or its fuse ends, then blasts in its radius.
+        GameObject laid = Go("Mine");
+        laid.tag = "Bullet";
+        laid.AddComponent<Rigidbody>().useGravity = false;
+        laid.AddComponent<SphereCollider>().radius = 0.3f;
+        Mine mine = laid.AddComponent<Mine>();
+        mine.speed = 0;
+        mine.radius = 3;
+        mine.explosionPrefab = explosion;
+        mineShell = EngineHost.MakeAsset(laid);
 
         // The enemy that survival spawns; the missions place copies of it.
         enemy = Go("Enemy");
@@ -134,6 +145,9 @@ public static partial class Scenes
         return go;
     }
 
+    // The "Mines" upgrade's shell, built in Assets().
+    static GameObject mineShell;
+
     // Shop data: tanks by price and per-tank upgrades (missions and the deathmatch read it).
     static void ShopData()
     {
@@ -154,6 +168,7 @@ public static partial class Scenes
             Upgrade("TwinTurret", ShopItemUpgrade.UpgradeBehaviour.REPLACEFIRECOUNT, 90, "Tank2"),
             Upgrade("TwinCannon", ShopItemUpgrade.UpgradeBehaviour.CHANGEMINEWEAPONFIRECOUNT, 80, "Tank1"),
             Upgrade("Antenna", ShopItemUpgrade.UpgradeBehaviour.UNHIDEOBJECTBYNAME, 50, "Tank1"),
+            Upgrade("Mines", ShopItemUpgrade.UpgradeBehaviour.CHANGEWEAPON, 250, "Tank1"),
         };
         shop.UpgradesList[2].RefabToReplace = mortarShell;
         shop.UpgradesList[3].RefabToReplace = shell;
@@ -161,6 +176,7 @@ public static partial class Scenes
         shop.UpgradesList[4].IntToReplace = 2;
         shop.UpgradesList[5].IntToReplace = 2;
         shop.UpgradesList[6].StringToReplace = "Antenna";
+        shop.UpgradesList[7].RefabToReplace = mineShell;
     }
 
     static ShopItemUpgrade Upgrade(string id, ShopItemUpgrade.UpgradeBehaviour kind, int price, params string[] tanks)

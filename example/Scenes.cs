@@ -24,7 +24,8 @@ public static partial class Scenes
         EngineHost.RegisterScene("menu", Menu);
         EngineHost.RegisterScene("Level1", () => Mission(new Vector3(10, 0, 0), new Vector3(0, 0, 10), new Vector3(2, 0, -10)));
         EngineHost.RegisterScene("Level2", () => Mission(new Vector3(-10, 0, 6), new Vector3(10, 0, 6)));
-        EngineHost.RegisterScene("Survival1", Survival);
+        EngineHost.RegisterScene("Survival1", () => Survival("SurvivalRecord_Desert"));
+        EngineHost.RegisterScene("Survival2", () => Survival("SurvivalRecord_Winter"));
         EngineHost.RegisterScene("MultiplayerMap", Deathmatch);
     }
 
@@ -122,13 +123,13 @@ public static partial class Scenes
     }
 
     // A mission: the game, the player's Tank1 at the origin (PlayerEquipment swaps it for the
-    // equipped tank), the shop, and the enemies at the given points.
+    // equipped tank), the shop, and the enemies at the given points; with enemies, also the
+    // shop's next level, a barrel and a crate.
     static void Mission(params Vector3[] enemies)
     {
         Game();
         Object.Instantiate(tank1, Vector3.zero, Quaternion.identity);
         Add<PlayerEquipment>("PlayerEquipment");
-        Add<GameButtonEvents>("GameButtonEvents");
         Add<AdsBehaviour>("Ads").CampaignReady = true;
         ShopData();
         ShopScreen();
@@ -142,6 +143,7 @@ public static partial class Scenes
         {
             return;
         }
+        Add<GameButtonEvents>("GameButtonEvents");
         ExplosiveBarrel barrel = Add<ExplosiveBarrel>("Barrel", null, new Vector3(0, 0, -8));
         barrel.tag = "Explosive";
         barrel.radius = 3;
@@ -227,11 +229,12 @@ public static partial class Scenes
     }
 
     // Survival: a mission without placed enemies; waves spawn at the spawn points on a countdown.
-    static void Survival()
+    // The record is saved under the given key (the menu's RecordHashId of the level).
+    static void Survival(string record)
     {
         Mission();
         SurvivalSettings settings = Add<SurvivalSettings>("SurvivalSettings");
-        settings.SurvivalRecorsString = "SurvivalRecord_Desert";
+        settings.SurvivalRecorsString = record;
         settings.SurvivalEnemyMinimumLevel = 0;
         Add<TimeController>("TimeController");
         SpawnPoints();
@@ -245,7 +248,7 @@ public static partial class Scenes
         LevelManager levels = Add<LevelManager>("LevelManager");
         levels.Worlds.Add(new World { Name = "Earth" });
         levels.SurvivalLevels.Add(new SurvivalLevel { MenuTextName = "Survival_Desert", SceneName = "Survival1", RecordHashId = "SurvivalRecord_Desert", SurvivalColor = new Color(1, 0.5f, 0), Icon = new Sprite("Desert") });
-        levels.SurvivalLevels.Add(new SurvivalLevel { MenuTextName = "Survival_Winter", RequaredLevelForUnlock = "Level2", SceneName = "Survival1", RecordHashId = "SurvivalRecord_Winter", SurvivalColor = new Color(0, 1, 1), Icon = new Sprite("Winter") });
+        levels.SurvivalLevels.Add(new SurvivalLevel { MenuTextName = "Survival_Winter", RequaredLevelForUnlock = "Level2", SceneName = "Survival2", RecordHashId = "SurvivalRecord_Winter", SurvivalColor = new Color(0, 1, 1), Icon = new Sprite("Winter") });
 
         SurvivalLevelsPanel panel = Add<SurvivalLevelsPanel>("SurvivalLevels");
         panel.WorldTextName = Txt("WorldName", panel, "Earth");

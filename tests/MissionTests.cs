@@ -143,14 +143,15 @@ public class MissionTests : SceneTest
     public void MineGoesOffWhenItsFuseEnds()
     {
         Run("load Level1", "frames 5");
+        Find<Shop>().GetUpgradeItem("Mines").UlockItem("_Tank1");
+        Run("load Level1", "frames 5");
         HoldEnemyFire();
-        Run("click");
-        GameObject go = new GameObject("Mine");
-        go.transform.position = new Vector3(8, 0, 0);
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<SphereCollider>();
-        go.AddComponent<Mine>().radius = 3;
-        // Touching the ground does not set it off; its 5 s fuse does.
+        Find<TankController>().transform.position = new Vector3(7, 0, 0);
+        // Tapped to the right, the tank lays its mine 1.5 units ahead, clear of the enemy at
+        // (10, 0, 0) but within its blast radius of 3.
+        Run("click", "tap 440 240");
+        Assert.NotNull(Find<Mine>());
+        // Lying there does not set it off; its 5 s fuse does.
         Run("frames 240");
         Assert.Equal(3f, EnemyAt(10, 0).health);
         Run("frames 20");

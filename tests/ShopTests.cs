@@ -39,14 +39,18 @@ public class ShopTests : SceneTest
         ShopInterface ui = Find<ShopInterface>();
         Assert.Equal("Tank1", Assert.Single(ui.UpgradeItems).Reference.Id);
         Run("press UpgradeItem(Clone)#1 OnClick", "frames 1");
-        Assert.Equal(new[] { "Antenna", "TwinCannon", "Armor", "Engine", "Mortar" }, ui.UpgradeTankItems.Select(u => u.Reference.Id));
+        Assert.Equal(new[] { "Antenna", "TwinCannon", "Armor", "Engine", "Mortar", "Mines" }, ui.UpgradeTankItems.Select(u => u.Reference.Id));
         Assert.Equal("50", TextOf("UpgradePrice"));
         Run("press UpgradeTankItem(Clone)#3 OnClick");
         Assert.Equal("100", TextOf("UpgradePrice"));
         Assert.Equal(ScriptLocalization.Get("Upgrade_Armor"), TextOf("Description"));
-        Run("press ShopInterface TryBuySelectedUpgradeTank", "frames 1");
+        Run("press BuyUpgrade TryBuySelectedUpgradeTank", "frames 1");
         Assert.Equal(900, (int)Money.MoneyValue);
         Assert.True(Commands.Find("UpgradeTankItem(Clone)#3").GetComponent<UpgradeTankItem>().Equiped.activeSelf);
+        // An owned upgrade hides its buy control: no second payment.
+        Run("press UpgradeTankItem(Clone)#3 OnClick");
+        Assert.Throws<System.ArgumentException>(() => Run("press BuyUpgrade TryBuySelectedUpgradeTank"));
+        Assert.Equal(900, (int)Money.MoneyValue);
         Run("load Level1", "frames 5");
         Assert.Equal(6f, Find<TankController>().livesMax);
         Assert.Equal("6/6", TextOf("PlayerHealth"));

@@ -36,5 +36,8 @@ public class SmallPartsTests : SceneTest
         Run("load Level1", "frames 2", "press ShopInterface OnTryNextLevel", "frames 2");
         Assert.Equal("Level2", Application.loadedLevelName);
         Assert.Equal("2", TextOf("EnemyCounter"));
+        // Survival has no next level.
+        Run("load Survival1", "frames 2", "press ShopInterface OnTryNextLevel", "frames 2");
+        Assert.Equal("Survival1", Application.loadedLevelName);
     }
 }

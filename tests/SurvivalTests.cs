@@ -62,11 +62,17 @@ public class SurvivalTests : SceneTest
         Run("press LevelButton(Clone)#2 OnClick", "frames 1");
         Assert.Equal("menu", Application.loadedLevelName);
 
-        // Reaching Level2 opens Winter.
+        // Reaching Level2 opens Winter, which has its own scene and record.
+        ObscuredPrefs.SetInt("SurvivalRecord_Winter", 4);
         Run("load Level2", "frames 1", "load menu", "frames 1");
         Assert.True(Commands.Find("LevelButton(Clone)#2").GetComponent<LevelSurvivalButton>().IsUnlocked);
         Assert.False(Commands.Find("LevelIcon#2").GetComponent<Image>().color == Color.grey);
-        Run("press LevelButton(Clone)#1 OnClick", "frames 1");
+        Assert.Equal("7", TextOf("RecordText#1"));
+        Assert.Equal("4", TextOf("RecordText#2"));
+        Run("press LevelButton(Clone)#2 OnClick", "frames 1");
+        Assert.Equal("Survival2", Application.loadedLevelName);
+        Assert.Equal("SurvivalRecord_Winter", (string)Find<SurvivalSettings>().SurvivalRecorsString);
+        Run("load menu", "frames 1", "press LevelButton(Clone)#1 OnClick", "frames 1");
         Assert.Equal("Survival1", Application.loadedLevelName);
     }
 
