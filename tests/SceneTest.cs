@@ -1,5 +1,6 @@
 // Shared fixture: each test starts the game as the start does (the example's scenes and commands),
 // with fresh saved data, a fresh engine and a disconnected Photon stand-in.
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -69,7 +70,7 @@ public abstract class SceneTest
     protected static void TapAt(Vector3 p)
     {
         Vector3 cam = Camera.main.transform.position;
-        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", 400 + (p.x - cam.x) * 20, 240 + (p.z - cam.z) * 20));
+        Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", 400 + (p.x - cam.x) * 20, 240 + (p.z - cam.z) * 20));
     }
 
     protected static T Find<T>() where T : Object

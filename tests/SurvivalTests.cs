@@ -1,6 +1,5 @@
 // Jobs 7 (survival) and 8 (survival level menu).
 using System.Collections.Generic;
-using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -115,13 +114,6 @@ public class SurvivalTests : SceneTest
             Run("frames 1");
         }
         Assert.True(done());
-    }
-
-    // Taps where a world point is seen: the camera looks down, 20 pixels a world unit.
-    private static void TapAt(Vector3 p)
-    {
-        Vector3 cam = Camera.main.transform.position;
-        Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", 400 + (p.x - cam.x) * 20, 240 + (p.z - cam.z) * 20));
     }
 
     // Stands in for a level set in the inspector: the survival minimum level, set as the scene loads.
