@@ -48,6 +48,10 @@ public static partial class Scenes
         AutoCannon turret = Add<AutoCannon>("Turret", tank2, new Vector3(0, 0.5f, -0.5f));
         turret.bulletType = AutoCannon.BulletType.Bounce;
         Layer(turret.gameObject, 8);
+        // A missile launcher, empty: the turret's shell upgrade passes it by.
+        AutoCannon launcher = Add<AutoCannon>("Launcher", tank2, new Vector3(0, 0.5f, 0.5f));
+        launcher.bulletType = AutoCannon.BulletType.HomingMissile;
+        Layer(launcher.gameObject, 8);
         tank3 = Tank("Tank3", "Tank3", 10, shell, false, 0.5f);
         GameObject net = Tank("NetTank", "Tank1", 5, shell, false, 1);
         net.AddComponent<PhotonView>();

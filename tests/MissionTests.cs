@@ -141,8 +141,11 @@ public class MissionTests : SceneTest
         TankController tank = Find<TankController>();
         EnemyAI enemy = EnemyAt(10, 0);
         tank.lifes = 2;
+        // A straight shell's critical doubles its damage, though the cannon's critical factor is 0
+        // without the perk.
+        tank.cannon.bulletPrefab.GetComponent<BaseBullet>().criticalChance = 1;
         Run("tap 600 240", "frames 60");
-        Assert.True(enemy.health < 3);
+        Assert.Equal(1f, enemy.health);
         Assert.Equal(2f, tank.lifes);
         enemy.health = 0.5f;
         Run("tap 600 240", "frames 30");

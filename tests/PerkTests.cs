@@ -1,4 +1,5 @@
 // Jobs 12 (perks) and 13 (bonus tab), played on the mission scene's shop tabs.
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,25 @@ public class PerkTests : SceneTest
         Assert.Equal(speed * 1.1, tank.tankMoveSpeed, 2);
         Assert.Equal(2, tank.GetComponent<ActivePRO>()._ammoCount);
         Assert.Equal(1, ObscuredPrefs.GetInt("SkillPoints"));
+    }
+
+    [Fact]
+    public void RaisedPerksGoToTheNextMissionsTankAndCannon()
+    {
+        Run("load Level1", "frames 3");
+        // Without the Critical damage perk the cannon rolls no criticals.
+        Assert.Equal(0f, Find<TankController>().cannon.CriticalFactor);
+        EarnSkillPoints(5);
+        foreach (string perk in new[] { "Firepower", "ReloadSpeed", "BlastFirepower", "Armor", "CriticalDamage" })
+        {
+            Run("press SkillUI IncreseSkill Skill_" + perk);
+        }
+        Run("load Level1", "frames 3");
+        TankController tank = Find<TankController>();
+        Cannon cannon = tank.cannon;
+        // Level 1 of each, 5% a level; the armour factor is Armor's alone.
+        float[] factors = { cannon.FirepowerAddive, cannon.ReloadAddive, cannon.BlastRangeFactor, tank.damageOnArmorFactor, tank.criticalDamageFactor, cannon.CriticalFactor };
+        Assert.Equal(new[] { 1.05, 0.95, 1.05, 0.95, 0.3, 0.3 }, factors.Select(f => System.Math.Round(f, 3)));
     }
 
     [Fact]

@@ -57,6 +57,33 @@ public class ShopTests : SceneTest
     }
 
     [Fact]
+    public void EachUpgradeKindIsOnTheNextMissionsTank()
+    {
+        Money.MoneyValue = 2000;
+        Run("load Level1", "frames 5");
+        float speed = Find<TankController>().tankMoveSpeed;
+        Run("press ShopItem(Clone)#2 OnClick", "press MessageBox OnAccept", "frames 1", "press ShopItem(Clone)#1 OnClick");
+        // Tank1: Antenna, TwinCannon, Engine and Mines; Tank2: TwinTurret and TurretShells.
+        Run("press ShopInterface OnCallUpgradesTab", "frames 1", "press UpgradeItem(Clone)#1 OnClick", "frames 1");
+        BuyUpgrades(1, 2, 4, 6);
+        Run("press ShopInterface OnCallUpgradesTab", "frames 1", "press UpgradeItem(Clone)#2 OnClick", "frames 1");
+        BuyUpgrades(1, 3);
+
+        Run("load Level1", "frames 5");
+        TankController tank = Find<TankController>();
+        Assert.Equal(speed * 1.1, tank.tankMoveSpeed, 2);
+        Assert.Same(Find<Shop>().GetUpgradeItem("Mines").RefabToReplace, tank.cannon.bulletPrefab);
+        Assert.Equal(2, tank.cannon.fireCount);
+        Assert.True(Commands.Find("Antenna").activeSelf);
+        Run("press ShopItem(Clone)#2 OnClick", "frames 2");
+        AutoCannon[] guns = Find<TankController>().GetComponentsInChildren<AutoCannon>();
+        Assert.Equal(new[] { "Turret", "Launcher" }, guns.Select(g => g.name));
+        Assert.Equal(new[] { 2, 2 }, guns.Select(g => g.fireCount));
+        Assert.Equal("Shell", guns[0].bulletPrefab.name);
+        Assert.Null(guns[1].bulletPrefab);
+    }
+
+    [Fact]
     public void UpgradePriceIsTimesTheTanksModifierAndSpentExactly()
     {
         Money.MoneyValue = 149;
@@ -135,6 +162,14 @@ public class ShopTests : SceneTest
         Run("press MoneyLabel CLearMoney");
         Assert.Equal(0, (int)Money.MoneyValue);
         Assert.Equal("0$", TextOf("MoneyLabel"));
+    }
+
+    static void BuyUpgrades(params int[] items)
+    {
+        foreach (int n in items)
+        {
+            Run("press UpgradeTankItem(Clone)#" + n + " OnClick", "press BuyUpgrade TryBuySelectedUpgradeTank", "frames 1");
+        }
     }
 
     static ShopItem Item(int n)
