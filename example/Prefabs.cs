@@ -16,21 +16,14 @@ public static partial class Scenes
             return;
         }
         explosion = EngineHost.MakeAsset(Go("Explosion"));
-        shell = Shell("Shell", false, 0);
-        mortarShell = Shell("MortarShell", true, 3);
-        enemyShell = Shell("EnemyShell", false, 0);
+        shell = Shell<MortarBomb>("Shell", false, 0);
+        mortarShell = Shell<MortarBomb>("MortarShell", true, 3);
+        enemyShell = Shell<MortarBomb>("EnemyShell", false, 0);
         enemyShell.GetComponent<MortarBomb>().power = 0.5f;
         // The mine weapon's shell: speed 0, so it lies where it is laid until a target touches it
         // or its fuse ends, then blasts in its radius.
-        GameObject laid = Go("Mine");
-        laid.tag = "Bullet";
-        laid.AddComponent<Rigidbody>().useGravity = false;
-        laid.AddComponent<SphereCollider>().radius = 0.3f;
-        Mine mine = laid.AddComponent<Mine>();
-        mine.speed = 0;
-        mine.radius = 3;
-        mine.explosionPrefab = explosion;
-        mineShell = EngineHost.MakeAsset(laid);
+        mineShell = Shell<Mine>("Mine", false, 3);
+        mineShell.GetComponent<Mine>().speed = 0;
 
         // The enemy that survival spawns; the missions place copies of it.
         enemy = Go("Enemy");
@@ -72,14 +65,14 @@ public static partial class Scenes
         Perk<SkillCriticalDamage>("Skill_CriticalDamage");
     }
 
-    // A shell: straight (no gravity, speed 25) or a mortar's (falls, blasts in radius).
-    static GameObject Shell(string name, bool gravity, float radius)
+    // A shell: straight (no gravity, speed 25), a mortar's (falls, blasts in radius) or a mine.
+    static GameObject Shell<T>(string name, bool gravity, float radius) where T : BaseBullet
     {
         GameObject go = Go(name);
         go.tag = "Bullet";
         go.AddComponent<Rigidbody>().useGravity = gravity;
         go.AddComponent<SphereCollider>().radius = 0.3f;
-        MortarBomb bomb = go.AddComponent<MortarBomb>();
+        T bomb = go.AddComponent<T>();
         bomb.speed = 25;
         bomb.power = 1;
         bomb.radius = radius;
