@@ -97,13 +97,11 @@ public class ActivePRO : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Disabling also turns off the trigger, so no new shells get detected.
+	/// Disabling also turns off the trigger, so no new shells get detected; enabling turns it back on.
 	/// </summary>
 	public void StatePRO(bool enabled) {
 		isEnabled = enabled;
-		if (!isEnabled) {
-			_collider.enabled = false;
-		}
+		_collider.enabled = isEnabled;
 	}
 
 }

@@ -44,6 +44,7 @@ public class BaseBullet : MonoBehaviour {
 	public virtual void StartMove(Target target, Vector3 targetPoint, bool isEnemy) {
 		this.target = target;
 		SetLayer(isEnemy);
+		isMultiplayer = Multiplayer.IsMultiplayerGame;
 	}
 
 	#endregion

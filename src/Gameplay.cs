@@ -74,9 +74,6 @@ public class Gameplay : MonoBehaviour {
 		Utilities.UnloadResources();
 		_ads = FindObjectOfType<AdsBehaviour>();
 
-		// Marks this scene as reached under its name as soon as it loads.
-		PlayerPrefs.SetInt(Application.loadedLevelName, 1);
-
 		if(_survivalSettingsControler != null)
 		{
 			SurvivalMinmumLevel = _survivalSettingsControler.SurvivalEnemyMinimumLevel;

@@ -18,8 +18,8 @@ public class MortarBomb : BaseBullet
 		}
 
 		/// <summary>
-		/// Gives a launch velocity at verticalAngle. Range is adjusted by target height, then v =
-		/// sqrt(d·g / sin 2φ). With d 20, height 0 and g 9.81, v is about 14.0.
+		/// Gives a launch velocity at verticalAngle that reaches a target at distance d and height h:
+		/// v = sqrt(g·d²·(1 + tan²φ) / (2 (d tan φ - h))). With d 20, height 0 and g 9.81, v is about 14.0.
 		/// </summary>
 		private Vector3 getVelocity (Vector3 target)
 		{
@@ -34,11 +34,11 @@ public class MortarBomb : BaseBullet
 				
 				toTarget.y = horizontalDistance * Mathf.Tan (fi);
 				
-				horizontalDistance += targetHeight / Mathf.Tan (fi);
+				float rise = horizontalDistance * Mathf.Tan (fi) - targetHeight;
 				
-				float velocity = Mathf.Sqrt (horizontalDistance * Physics.gravity.magnitude / Mathf.Sin (2 * fi));
+				float velocity = Mathf.Sqrt (horizontalDistance * horizontalDistance * Physics.gravity.magnitude * (1 + Mathf.Tan (fi) * Mathf.Tan (fi)) / (2 * rise));
 				
-				// A target far enough below makes d negative, so the square root gives NaN. The
+				// A target above the launch line makes rise negative, so the square root gives NaN. The
 				// fallback is speed 1 toward the target.
 				if (!float.IsNaN (velocity))
 						return velocity * toTarget.normalized;

@@ -172,7 +172,7 @@ public class PhotonMainMenu : Photon.MonoBehaviour
         Debug.Log("Create new room: " + RndName);
 
         // cleanupCacheOnLeave removes a leaving player's cached events from the room.
-        RoomOptions roomOptions = new RoomOptions() { isVisible = visible, cleanupCacheOnLeave = true, isOpen = true, maxPlayers = 4 };
+        RoomOptions roomOptions = new RoomOptions() { isVisible = visible, cleanupCacheOnLeave = true, isOpen = true, maxPlayers = PhotonBase_MaxPlayers };
         PhotonNetwork.CreateRoom(RndName, roomOptions, null);
 
     }

@@ -390,11 +390,6 @@ public class ShopInterface : PanelBase
             // Rebuilding reselects the first item, so the selection does not stay on the upgrade
             // just bought.
             GenerateUpgradeTankItems();
-
-            if (audio != null && BuySound != null)
-            {
-                audio.PlayOneShot(BuySound, 0.4f);
-            }
         }
     }
 }

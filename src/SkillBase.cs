@@ -306,6 +306,6 @@ public class SkillBase : MonoBehaviour
 
     protected string GetLocalizedNewLevel()
     {
-        return "<color=grey>" + ScriptLocalization.Get("NextLevel") + ":</color>";
+        return "<color=grey>" + ScriptLocalization.Get("NextLevel") + "</color>";
     }
 }

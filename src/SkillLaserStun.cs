@@ -14,9 +14,8 @@ public class SkillLaserStun : SkillBase
     string GetLocalizationBylevel(int level)
     {
         string description = Description;
-        // Ceil rounds float noise upward, e.g. 0.1 × 3 × 100 may come out a little above 30 and
-        // show as 31.
-        description += " <color=yellow>" + Mathf.Ceil(GetChance(level) * 100).ToString() + "%</color>";
+        // Rounded, so float noise such as 0.1 × 3 × 100 a little above 30 still shows as 30.
+        description += " <color=yellow>" + Mathf.Round(GetChance(level) * 100).ToString() + "%</color>";
         return description;
     }
 

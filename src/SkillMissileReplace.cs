@@ -14,9 +14,8 @@ public class SkillMissileReplace : SkillBase
     string GetLocalizationBylevel(int level)
     {
         string description = Description;
-        // Ceil rounds float noise upward, so a product a little above a whole percent shows one
-        // point higher.
-        description += " <color=yellow>" + Mathf.Ceil(GetChance(level) * 100).ToString() + "%</color>";
+        // Rounded, so float noise a little above a whole percent does not show one point higher.
+        description += " <color=yellow>" + Mathf.Round(GetChance(level) * 100).ToString() + "%</color>";
         return description;
     }
 

@@ -280,7 +280,7 @@ if(autoCannon!=null){
 switch(target){
 case ShopItemUpgrade.UpgradeBehaviourTarget.BOUNCETURRETS:
 if(autoCannon.bulletType!=AutoCannon.BulletType.Bounce){
-continue;
+break;
 }
 else{
 autoCannon.bulletPrefab=projectile;
@@ -288,7 +288,7 @@ autoCannon.bulletPrefab=projectile;
 break;
 case ShopItemUpgrade.UpgradeBehaviourTarget.HOMINGMISSILE:
 if(autoCannon.bulletType!=AutoCannon.BulletType.HomingMissile){
-continue;
+break;
 }
 else{
 autoCannon.bulletPrefab=projectile;
@@ -482,7 +482,9 @@ return true;
 return false;
 }
 private void UpdatehHealthbar(){
+if(_multiplayer==null||NetworkView.isMine){
 _healthBar.SetMainTank(this);
+}
 this.UpdateNetworkHealth();
 }
 private void UpdateNetworkHealth(){
@@ -502,7 +504,7 @@ multiplayerDisplayHealth=(int)lifes;
 player.SetCustomProperties(hash);
 }
 private int GetMultiplayerLifes(){
-PhotonPlayer player=PhotonNetwork.player;
+PhotonPlayer player=NetworkView.owner;
 ExitGames.Client.Photon.Hashtable hash=player.customProperties;
 if(hash.ContainsKey("Player.Health")){
 return (int)System.Convert.ToSingle(hash["Player.Health"]);
@@ -542,14 +544,14 @@ this.Explode();
 }
 }
 }
-void OnDeath(int playerId,int killerId){
+[PunRPC]void OnDeath(int playerId,int killerId){
 if(IsDead)
 return;
 this.IsDead=true;
 PhotonPlayer killed=PhotonPlayer.Find(playerId);
 PhotonPlayer killer=PhotonPlayer.Find(killerId);
 if(NetworkView.isMine){
-NetworkView.RPC("OnDeath",PhotonTargets.Others,playerId);
+NetworkView.RPC("OnDeath",PhotonTargets.Others,playerId,killerId);
 RespawnCall();
 ScoreDeath();
 if(playerId!=killerId){
@@ -614,12 +616,9 @@ player.SetCustomProperties(hash);
 }
 private void ClearMUltiplayerStatistics(){
 ExitGames.Client.Photon.Hashtable hash=PhotonNetwork.player.customProperties;
-if(!hash.ContainsKey("Player.FragCount")){
 hash["Player.FragCount"]=0;
-}
-if(!hash.ContainsKey("Player.DeathCount")){
 hash["Player.DeathCount"]=0;
-}
+PhotonNetwork.player.SetCustomProperties(hash);
 }
 public void GetNewFrag(PhotonPlayer player){
 if(_multiplayer!=null&&photonView.isMine){

@@ -69,6 +69,8 @@ public class MissionTests : SceneTest
         Assert.Equal(winFirst, screen.Contains("WinText: Mission complete"));
         Assert.Equal(!winFirst, screen.Contains("LoseText: Mission failed"));
         Assert.Equal(winFirst, Find<Gameplay>().WinStatus);
+        // Only a win marks the level as reached.
+        Assert.Equal(winFirst, PlayerPrefs.HasKey("Level1"));
     }
 
     [Fact]
@@ -103,6 +105,11 @@ public class MissionTests : SceneTest
         Run("frames 2", "click", "tap 300 340", "frames 100");
         Vector3 p = GameObject.Find("MortarShell(Clone)").transform.position;
         Assert.True(Vector2.Distance(new Vector2(p.x, p.z), new Vector2(-5, 5)) < 1, p.ToString());
+        // A ground point far below the launcher is reached too.
+        BaseBullet low = Bomb(new Vector3(-10, 10, -5));
+        low.StartMove(BaseBullet.Target.Enemy, new Vector3(-7, 0, -5), false);
+        Run("frames 100");
+        Assert.True(Vector2.Distance(new Vector2(low.transform.position.x, low.transform.position.z), new Vector2(-7, -5)) < 1, low.transform.position.ToString());
     }
 
     [Theory]
@@ -213,6 +220,11 @@ public class MissionTests : SceneTest
         Assert.Equal(2, Find<bl_HUDText>().Texts.Count(t => t.Text == "Intercepted!"));
         Assert.Equal(0, pro._ammoCount);
         Assert.True(Find<TankController>().lifes < 5);
+        // Loaded again before the next salvo, it shoots down one of its shells.
+        Run("frames 150");
+        pro.LoadAmmo(1);
+        Run("frames 100");
+        Assert.Equal(0, pro._ammoCount);
     }
 
     [Fact]

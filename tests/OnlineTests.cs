@@ -41,6 +41,12 @@ public class OnlineTests : SceneTest
         Assert.Equal(4, PhotonNetwork.room.maxPlayers);
         Assert.Equal("MultiplayerMap", Application.loadedLevelName);
         Assert.True(PhotonNetwork.isMessageQueueRunning);
+
+        // The room's size is the lobby's setting.
+        Run("load menu", "frames 1");
+        Find<PhotonMainMenu>().PhotonBase_MaxPlayers = 8;
+        Run("press Lobby PlayGame", "frames 2");
+        Assert.Equal(8, PhotonNetwork.room.maxPlayers);
     }
 
     [Fact]
@@ -51,6 +57,9 @@ public class OnlineTests : SceneTest
         PhotonPlayer zed = PhotonNetwork.AddRemotePlayer("Zed");
         PhotonView zedView = RemoteTank(zed);
         PhotonView ownView = own.photonView;
+        // Zed's tank shows Zed's health.
+        zed.SetCustomProperties(new Hashtable { { "Player.Health", 3f } });
+        Assert.Equal(3f, zedView.GetComponent<TankController>().Lifes);
         // A tap at Zed's tank: the others are told of our shot and of its hit, with us as the killer.
         TapAt(zedView.transform.position);
         Run("frames 40");
@@ -67,15 +76,29 @@ public class OnlineTests : SceneTest
         Assert.Equal(1, PhotonNetwork.player.customProperties["Player.DeathCount"]);
         Assert.Equal(1, zed.customProperties["Player.FragCount"]);
         Assert.Contains(PhotonNetwork.SentToOthers, s => s.method == "AddSelfFrag" && (int)s.args[0] == zed.ID);
+        Assert.Contains(PhotonNetwork.SentToOthers, s => s.method == "OnDeath" && (int)s.args[0] == PhotonNetwork.player.ID && (int)s.args[1] == zed.ID);
         Run("frames 40");
         Assert.False(own.IsAlove());
         Run("frames 15");
         Assert.True(own.IsAlove());
         Assert.Equal("5/5", TextOf("PlayerHealth"));
 
-        // Zed's tank died by our shell: its client names us as the killer.
+        // A mortar bomb on Zed's tank tells the others of its hit too.
+        own.cannon.bulletType = Cannon.BulletType.MortarBomb;
+        own.cannon.bulletPrefab = Find<Shop>().GetUpgradeItem("Mortar").RefabToReplace;
+        TapAt(zedView.transform.position);
+        Run("frames 100");
+        Assert.Equal(2, PhotonNetwork.SentToOthers.Count(s => s.viewID == zedView.viewID && s.method == "YouHited"));
+
+        // Zed's tank died by our shell: its client says so and names us as the killer.
+        zedView.RPCFrom(zed, "OnDeath", zed.ID, PhotonNetwork.player.ID);
+        Assert.False(zedView.GetComponent<TankController>().MultiplayerHealthBar.canvasGroup.gameObject.activeSelf);
         zedView.RPCFrom(zed, "AddSelfFrag", PhotonNetwork.player.ID);
         Assert.Equal("1", TextOf("EnemyCounter"));
+
+        // The next match starts the own counts at 0.
+        Run("load menu", "frames 1", "press Lobby PlayGame", "frames 3");
+        Assert.Equal(0, PhotonNetwork.player.customProperties["Player.DeathCount"]);
     }
 
     [Fact]

@@ -21,7 +21,7 @@ public class PerkTests : SceneTest
         EarnSkillPoints(7);
         Assert.Equal("7", TextOf("SkillPoints"));
         Run("press SkillUI IncreseSkill Skill_Speed");
-        Assert.Contains("Speed 1/5\nTank speed <color=yellow>2</color>%\n\n<color=grey>Next level:</color>:\n\nTank speed <color=yellow>4</color>%", TextOf("SkillUI"));
+        Assert.Contains("Speed 1/5\nTank speed <color=yellow>2</color>%\n\n<color=grey>Next level</color>:\n\nTank speed <color=yellow>4</color>%", TextOf("SkillUI"));
         // Four raises to 5/5; the fifth is refused and spends nothing.
         for (int i = 0; i < 5; i++)
         {

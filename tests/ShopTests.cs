@@ -62,6 +62,11 @@ public class ShopTests : SceneTest
         Money.MoneyValue = 2000;
         Run("load Level1", "frames 5");
         float speed = Find<TankController>().tankMoveSpeed;
+        // Tank2 with a second turret nested under its launcher.
+        GameObject tank2 = (GameObject)Resources.Load("Tank2");
+        AutoCannon[] parts = tank2.GetComponentsInChildren<AutoCannon>();
+        ((GameObject)Object.Instantiate(parts[0].gameObject)).transform.SetParent(parts[1].transform, false);
+        EngineHost.MakeAsset(tank2);
         Run("press ShopItem(Clone)#2 OnClick", "press MessageBox OnAccept", "frames 1", "press ShopItem(Clone)#1 OnClick");
         // Tank1: Antenna, TwinCannon, Engine and Mines; Tank2: TwinTurret and TurretShells.
         Run("press ShopInterface OnCallUpgradesTab", "frames 1", "press UpgradeItem(Clone)#1 OnClick", "frames 1");
@@ -77,10 +82,11 @@ public class ShopTests : SceneTest
         Assert.True(Commands.Find("Antenna").activeSelf);
         Run("press ShopItem(Clone)#2 OnClick", "frames 2");
         AutoCannon[] guns = Find<TankController>().GetComponentsInChildren<AutoCannon>();
-        Assert.Equal(new[] { "Turret", "Launcher" }, guns.Select(g => g.name));
-        Assert.Equal(new[] { 2, 2 }, guns.Select(g => g.fireCount));
+        Assert.Equal(new[] { "Turret", "Launcher", "Turret(Clone)" }, guns.Select(g => g.name));
+        Assert.Equal(new[] { 2, 2, 2 }, guns.Select(g => g.fireCount));
         Assert.Equal("Shell", guns[0].bulletPrefab.name);
         Assert.Null(guns[1].bulletPrefab);
+        Assert.Equal("Shell", guns[2].bulletPrefab.name);
     }
 
     [Fact]

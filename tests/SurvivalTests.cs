@@ -61,9 +61,14 @@ public class SurvivalTests : SceneTest
         Run("press LevelButton(Clone)#2 OnClick", "frames 1");
         Assert.Equal("menu", Application.loadedLevelName);
 
-        // Reaching Level2 opens Winter, which has its own scene and record.
+        // Winning Level2 opens Winter, which has its own scene and record.
         ObscuredPrefs.SetInt("SurvivalRecord_Winter", 4);
-        Run("load Level2", "frames 1", "load menu", "frames 1");
+        Run("load Level2", "frames 1", "click");
+        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
+        {
+            enemy.AddDamage(10);
+        }
+        Run("frames 120", "load menu", "frames 1");
         Assert.True(Commands.Find("LevelButton(Clone)#2").GetComponent<LevelSurvivalButton>().IsUnlocked);
         Assert.False(Commands.Find("LevelIcon#2").GetComponent<Image>().color == Color.grey);
         Assert.Equal("7", TextOf("RecordText#1"));

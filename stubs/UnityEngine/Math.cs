@@ -131,11 +131,10 @@ public static class Mathf
     public const float Rad2Deg = 180f / PI;
     public const float Epsilon = float.Epsilon;
 
-    public static float Sin(float f) => (float)Math.Sin(f);
     public static float Tan(float f) => (float)Math.Tan(f);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Max(float a, float b) => a > b ? a : b;
-    public static float Ceil(float f) => (float)Math.Ceiling(f);
+    public static float Round(float f) => (float)Math.Round(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
