@@ -273,12 +273,4 @@ public class MissionTests : SceneTest
             enemy.enabled = false;
         }
     }
-
-    static void KillAllEnemies()
-    {
-        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
-        {
-            enemy.AddDamage(10);
-        }
-    }
 }

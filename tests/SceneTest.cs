@@ -73,6 +73,15 @@ public abstract class SceneTest
         Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", 400 + (p.x - cam.x) * 20, 240 + (p.z - cam.z) * 20));
     }
 
+    // Every enemy of the scene takes a killing hit.
+    protected static void KillAllEnemies()
+    {
+        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
+        {
+            enemy.AddDamage(10);
+        }
+    }
+
     protected static T Find<T>() where T : Object
     {
         return Object.FindObjectOfType<T>();

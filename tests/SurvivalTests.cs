@@ -64,10 +64,7 @@ public class SurvivalTests : SceneTest
         // Winning Level2 opens Winter, which has its own scene and record.
         ObscuredPrefs.SetInt("SurvivalRecord_Winter", 4);
         Run("load Level2", "frames 1", "click");
-        foreach (EnemyAI enemy in Object.FindObjectsOfType<EnemyAI>())
-        {
-            enemy.AddDamage(10);
-        }
+        KillAllEnemies();
         Run("frames 120", "load menu", "frames 1");
         Assert.True(Commands.Find("LevelButton(Clone)#2").GetComponent<LevelSurvivalButton>().IsUnlocked);
         Assert.False(Commands.Find("LevelIcon#2").GetComponent<Image>().color == Color.grey);
