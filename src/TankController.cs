@@ -117,70 +117,54 @@ MultiplayerHealthBar.SetPlayerName(NetworkView.owner.name);
 }
 }
 private void LoadSkills(){
-SkillBase s=SkillSystem.Skill("Skill_Firepower");
-if(s!=null){
-SkillGainFirepower skillGainFirepower=(SkillGainFirepower)s;
-float v=this.cannon.FirepowerAddive+skillGainFirepower.GetProcentByLevel((int)skillGainFirepower.Level);
-this.cannon.FirepowerAddive=v;
+SkillGainFirepower skillGainFirepower=(SkillGainFirepower)SkillSystem.Skill("Skill_Firepower");
+if(skillGainFirepower!=null){
+this.cannon.FirepowerAddive+=skillGainFirepower.GetProcentByLevel(skillGainFirepower.Level);
 }
-SkillBase skillBase=SkillSystem.Skill("Skill_Speed");
-if(skillBase!=null){
-SkillSpeed skillSpeed=(SkillSpeed)skillBase;
-float skillSpeedFactor=this.tankMoveSpeed*skillSpeed.GetProcentByLevel((int)skillSpeed.Level);
-this.tankMoveSpeed+=skillSpeedFactor;
+SkillSpeed skillSpeed=(SkillSpeed)SkillSystem.Skill("Skill_Speed");
+if(skillSpeed!=null){
+this.tankMoveSpeed+=this.tankMoveSpeed*skillSpeed.GetProcentByLevel(skillSpeed.Level);
 }
-SkillBase skillBase2=SkillSystem.Skill("Skill_ReloadSpeed");
-if(skillBase2!=null){
-SkillReloadSpeed skillReloadSpeed=(SkillReloadSpeed)skillBase2;
-float v2=this.cannon.ReloadAddive-skillReloadSpeed.GetProcentByLevel((int)skillReloadSpeed.Level);
-this.cannon.ReloadAddive=v2;
+SkillReloadSpeed skillReloadSpeed=(SkillReloadSpeed)SkillSystem.Skill("Skill_ReloadSpeed");
+if(skillReloadSpeed!=null){
+this.cannon.ReloadAddive-=skillReloadSpeed.GetProcentByLevel(skillReloadSpeed.Level);
 }
-SkillBase skillBase3=SkillSystem.Skill("Skill_BlastFirepower");
-if(skillBase3!=null){
-SkillBlastFirepower skillBlastFirepower=(SkillBlastFirepower)skillBase3;
-float v3=this.cannon.BlastRangeFactor+skillBlastFirepower.GetProcentByLevel((int)skillBlastFirepower.Level);
-this.cannon.BlastRangeFactor=v3;
+SkillBlastFirepower skillBlastFirepower=(SkillBlastFirepower)SkillSystem.Skill("Skill_BlastFirepower");
+if(skillBlastFirepower!=null){
+this.cannon.BlastRangeFactor+=skillBlastFirepower.GetProcentByLevel(skillBlastFirepower.Level);
 }
-SkillBase skillBase4=SkillSystem.Skill("Skill_Armor");
-if(skillBase4!=null){
-SkillArmor skillArmor=(SkillArmor)skillBase4;
-float v4=this.damageOnArmorFactor-skillArmor.GetProcentByLevel((int)skillArmor.Level);
-this.damageOnArmorFactor=v4;
+SkillArmor skillArmor=(SkillArmor)SkillSystem.Skill("Skill_Armor");
+if(skillArmor!=null){
+this.damageOnArmorFactor-=skillArmor.GetProcentByLevel(skillArmor.Level);
 }
-SkillBase skillBase5=SkillSystem.Skill("Skill_Vampire");
-if(skillBase5!=null){
-SkillVampire skillVampire=(SkillVampire)skillBase5;
-float v5=this.vampireFactor+skillVampire.GetProcentByLevel((int)skillVampire.Level);
-this.vampireFactor=v5;
+SkillVampire skillVampire=(SkillVampire)SkillSystem.Skill("Skill_Vampire");
+if(skillVampire!=null){
+this.vampireFactor+=skillVampire.GetProcentByLevel(skillVampire.Level);
 }
-SkillBase skillBase6=SkillSystem.Skill("Skill_ActiveProtection");
-if(skillBase6!=null){
-SkillActiveProtection skillActiveProtection=(SkillActiveProtection)skillBase6;
-int ammoCountByLevel=skillActiveProtection.GetAmmoCountByLevel((int)skillActiveProtection.Level);
-ActivePRO component=base.GetComponent<ActivePRO>();
-if(component!=null){
-component.LoadAmmo(ammoCountByLevel);
+SkillActiveProtection skillActiveProtection=(SkillActiveProtection)SkillSystem.Skill("Skill_ActiveProtection");
+if(skillActiveProtection!=null){
+int ammoCountByLevel=skillActiveProtection.GetAmmoCountByLevel(skillActiveProtection.Level);
+ActivePRO activePRO=GetComponent<ActivePRO>();
+if(activePRO!=null){
+activePRO.LoadAmmo(ammoCountByLevel);
 }
 }
-SkillBase skillBase7=SkillSystem.Skill("Skill_ActiveRepair");
-if(skillBase7!=null){
-SkillActiveRepair skillActiveRepair=(SkillActiveRepair)skillBase7;
-float procentByLevel=skillActiveRepair.GetProcentByLevel((int)skillActiveRepair.Level);
-ActiveRepair component2=base.GetComponent<ActiveRepair>();
-if(component2!=null){
-component2.SetRepairForce(procentByLevel);
+SkillActiveRepair skillActiveRepair=(SkillActiveRepair)SkillSystem.Skill("Skill_ActiveRepair");
+if(skillActiveRepair!=null){
+float procentByLevel=skillActiveRepair.GetProcentByLevel(skillActiveRepair.Level);
+ActiveRepair activeRepair=GetComponent<ActiveRepair>();
+if(activeRepair!=null){
+activeRepair.SetRepairForce(procentByLevel);
 }
 }
-bool flag=false;
-SkillBase skillBase8=SkillSystem.Skill("Skill_CriticalDamage");
-if(skillBase8!=null){
-SkillCriticalDamage skillCriticalDamage=(SkillCriticalDamage)skillBase8;
-float v6=this.criticalDamageFactor+skillCriticalDamage.GetProcentByLevel((int)skillCriticalDamage.Level);
-flag=((int)skillCriticalDamage.Level>0);
-this.criticalDamageFactor=v6;
-this.cannon.CriticalFactor=v6;
+bool criticalDamageLearned=false;
+SkillCriticalDamage skillCriticalDamage=(SkillCriticalDamage)SkillSystem.Skill("Skill_CriticalDamage");
+if(skillCriticalDamage!=null){
+this.criticalDamageFactor+=skillCriticalDamage.GetProcentByLevel(skillCriticalDamage.Level);
+criticalDamageLearned=skillCriticalDamage.Level>0;
+this.cannon.CriticalFactor=this.criticalDamageFactor;
 }
-if(!flag){
+if(!criticalDamageLearned){
 this.cannon.CriticalFactor=0;
 }
 }
@@ -197,16 +181,15 @@ foreach(ShopItemUpgrade current in shop.UpgradesList){
 if(current==null){
 continue;
 }
-bool flag=false;
+bool fitsThisTank=false;
 string[] requairedTankId=current.RequairedTankId.ToArray();
 for(int i=0;i<requairedTankId.Length;i++){
-string text=requairedTankId[i];
-if(text==TankID){
-flag=true;
+if(requairedTankId[i]==TankID){
+fitsThisTank=true;
 break;
 }
 }
-if(!flag){
+if(!fitsThisTank){
 continue;
 }
 if(!current.HaveThisItem("_"+TankID)){
@@ -215,8 +198,7 @@ continue;
 Debug.Log("ACTIVATED: "+current.Id);
 switch(current.Behaviour){
 case ShopItemUpgrade.UpgradeBehaviour.HEALTH:
-var b=(int)(livesMax*1.10f)+1;
-livesMax=b;
+livesMax=(int)(livesMax*1.10f)+1;
 lifes=livesMax;
 break;
 case ShopItemUpgrade.UpgradeBehaviour.SPEED:
@@ -239,13 +221,13 @@ case ShopItemUpgrade.UpgradeBehaviour.CHANGEAUTOWEAPON:
 ReplaceAutoWeaponProjectile(transform,current.RefabToReplace, current.BehaviourTarget);
 break;
 case ShopItemUpgrade.UpgradeBehaviour.REPLACEFIRECOUNT:
-ReplaceAutoWeaponFireCount(transform,(int)current.IntToReplace);
+ReplaceAutoWeaponFireCount(transform,current.IntToReplace);
 break;
 case ShopItemUpgrade.UpgradeBehaviour.CHANGEMINEWEAPONFIRECOUNT:
-cannon.fireCount=(int)current.IntToReplace;
+cannon.fireCount=current.IntToReplace;
 break;
 case ShopItemUpgrade.UpgradeBehaviour.UNHIDEOBJECTBYNAME:
-UnhideObjectByName(transform,(string)current.StringToReplace);
+UnhideObjectByName(transform,current.StringToReplace);
 break;
 }
 }
@@ -340,24 +322,23 @@ if((this.Gameplay.getGameState()==Gameplay.GameState.None)||(!isAlive)||BlockedC
 return;
 }
 bodyDirection=getDirectionFromJoystick(leftJoystick);
-int controlType=PlayerPrefs.GetInt("control_type",1);
-if(controlType==2){
+if(PlayerPrefs.GetInt("control_type",1)==2){
 cannonDirection=getDirectionFromJoystick(rightJoystick).normalized;
 RotateToDirection(cannon.transform,cannonDirection, cannonRotationSpeed);
 }
 foreach(Touch touch in Input.touches){
 if(isJoystickTouched(touch.position))
 continue;
-bool f=false;
+bool fires=false;
 switch(cannon.TouchControl){
 case Cannon.CannonTouchControl.SingleTouch:
-f=(touch.phase==TouchPhase.Began&&isAlive);
+fires=(touch.phase==TouchPhase.Began&&isAlive);
 break;
 case Cannon.CannonTouchControl.AllTime:
-f=((touch.phase==TouchPhase.Moved||touch.phase==TouchPhase.Began||touch.phase==TouchPhase.Ended)&&isAlive);
+fires=((touch.phase==TouchPhase.Moved||touch.phase==TouchPhase.Began||touch.phase==TouchPhase.Ended)&&isAlive);
 break;
 }
-if(f){
+if(fires){
 if(_controlType==1){
 cannonDirection=getCannonDirection(touch.position);
 cannon.transform.rotation=Quaternion.LookRotation(cannonDirection);
@@ -384,7 +365,7 @@ private Quaternion correctPlayerRot;
 void  AutoAimCheck(){
 if(AutoAim){
 RaycastHit hit;
-if(Physics.Raycast(cannon.transform.position, cannon.transform.transform.TransformDirection(Vector3.forward), out hit, Mathf.Infinity, AutoAimLayerMask)){
+if(Physics.Raycast(cannon.transform.position, cannon.transform.TransformDirection(Vector3.forward), out hit, Mathf.Infinity, AutoAimLayerMask)){
 if(hit.collider!=null&&hit.collider.tag=="Enemy"){
 if(cannon.bulletType!=Cannon.BulletType.MortarBomb){
 cannon.Fire();
@@ -513,7 +494,7 @@ else{
 return 0;
 }
 }
-public void AddDamage(float power,bool critical,int viewID=-1,int killedViewId=-1){
+public void AddDamage(float power,bool critical,int viewID=-1,int killerViewId=-1){
 if(_multiplayer!=null&&!NetworkView.isMine)
 return;
 var damage=power*damageOnArmorFactor;
@@ -527,10 +508,10 @@ if(_multiplayer==null){
 this.Gameplay.SetGameOver(false, 1.5f);
 }
 else{
-PhotonView killed=PhotonView.Find(killedViewId);
-PhotonView p=PhotonView.Find(viewID);
-if(p!=null&&killed!=null){
-OnDeath(p.owner.ID,killed.owner.ID);
+PhotonView killer=PhotonView.Find(killerViewId);
+PhotonView killed=PhotonView.Find(viewID);
+if(killed!=null&&killer!=null){
+OnDeath(killed.owner.ID,killer.owner.ID);
 }
 else{
 Debug.LogError("cant find player: "+viewID);
@@ -548,7 +529,6 @@ this.Explode();
 if(IsDead)
 return;
 this.IsDead=true;
-PhotonPlayer killed=PhotonPlayer.Find(playerId);
 PhotonPlayer killer=PhotonPlayer.Find(killerId);
 if(NetworkView.isMine){
 NetworkView.RPC("OnDeath",PhotonTargets.Others,playerId,killerId);
@@ -607,9 +587,7 @@ if(!hash.ContainsKey(scoreName)){
 hash.Add(scoreName,points);
 }
 else{
-int val=(int)hash[scoreName];
-val+=points;
-hash[scoreName]=val;
+hash[scoreName]=(int)hash[scoreName]+points;
 }
 player.SetCustomProperties(hash);
 }
@@ -680,9 +658,9 @@ yield return new WaitForSeconds(1.0f);
 Respawn();
 }
 private void RespawnLocaly(){
-Transform p=_spawn.GetRandoMSpawn();
-if(p!=null){
-transform.position=p.transform.position;
+Transform spawnPoint=_spawn.GetRandoMSpawn();
+if(spawnPoint!=null){
+transform.position=spawnPoint.position;
 }
 }
 private void Respawn(){
@@ -713,8 +691,8 @@ if(NetworkView.isMine){
 UpdateNetworkDeath();
 }
 if(RespawnSfx!=null){
-GameObject p=Instantiate(RespawnSfx.gameObject,this.transform.position,this.transform.rotation) as GameObject;
-p.transform.SetParent(transform);
+GameObject respawnEffect=Instantiate(RespawnSfx,this.transform.position,this.transform.rotation) as GameObject;
+respawnEffect.transform.SetParent(transform);
 }
 Renderer[] renderers=t.GetComponentsInChildren<Renderer>();
 foreach(Renderer render in renderers){
@@ -726,10 +704,10 @@ int ownerId=photonView.owner.ID;
 photonView.RPC("PlayerExplodeEffect",PhotonTargets.All,ownerId);
 }
 [PunRPC]public void PlayerExplodeEffect(int killedId,PhotonMessageInfo info){
-TankController[] t=FindObjectsOfType<TankController>();
-foreach(TankController tanks in t){
-if(info.sender==tanks.photonView.owner){
-tanks.Explode();
+TankController[] tanks=FindObjectsOfType<TankController>();
+foreach(TankController tank in tanks){
+if(info.sender==tank.photonView.owner){
+tank.Explode();
 }
 }
 }
