@@ -97,8 +97,7 @@ public class SkillBase : MonoBehaviour
 
     private void LoadUnlockStatus()
     {
-        string id = SAVE_STRING + _id;
-        _unlocked = ObscuredPrefs.HasKey(id);
+        _unlocked = ObscuredPrefs.HasKey(SAVE_STRING + _id);
     }
 
     public void DeleteLastSavedData()
@@ -160,11 +159,11 @@ public class SkillBase : MonoBehaviour
 
     private void LoadSkillLevel()
     {
-        string id = SAVE_LEVEL_STRING + _id;
+        string levelKey = SAVE_LEVEL_STRING + _id;
         // Unlocked here means the level key exists, so a save missing that key loads as locked at
         // level 0.
-        _unlocked = ObscuredPrefs.HasKey(id);
-        _level = ObscuredPrefs.GetInt(id);
+        _unlocked = ObscuredPrefs.HasKey(levelKey);
+        _level = ObscuredPrefs.GetInt(levelKey);
     }
 
     public void Initialize(SkillSystem skillSystem)
@@ -221,15 +220,13 @@ public class SkillBase : MonoBehaviour
 
     private int GetNextNoClampedLevel()
     {
-        int nextLevel = Level + 1;
-        return nextLevel;
+        return Level + 1;
     }
 
     public int GetNextLevel(int increment = 0)
     {
         // Clamped into 1..5, e.g. level 0 gives 1 and level 5 gives 5.
-        int nextLevel = Mathf.Clamp(Level + 1 + increment, 1, 5);
-        return nextLevel;
+        return Mathf.Clamp(Level + 1 + increment, 1, 5);
     }
 
     public void IncreseSkill()
@@ -262,9 +259,9 @@ public class SkillBase : MonoBehaviour
         
     }
 
-    private bool HasPointForIncrement(int money)
+    private bool HasPointForIncrement(int points)
     {
-        return money >= _cost;
+        return points >= _cost;
     }
 
     private void OnIncreseSkillSuccess()

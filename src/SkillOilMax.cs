@@ -20,7 +20,7 @@ public class SkillOilMax : SkillBase
     string GetLocalizationBylevel(int level)
     {
         string description = Description;
-        description += " <color=yellow>" + GetMoneyByLevel(level).ToString() + "</color>";
+        description += " <color=yellow>" + GetOilByLevel(level).ToString() + "</color>";
         return description;
     }
 
@@ -50,7 +50,7 @@ public class SkillOilMax : SkillBase
     /// <summary>
     /// Linear amount from OilMax, e.g. 25 per level gives 50 at level 2.
     /// </summary>
-    public int GetMoneyByLevel(int level)
+    public int GetOilByLevel(int level)
     {
         return OilMax * level;
     }

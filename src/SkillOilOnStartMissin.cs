@@ -20,7 +20,7 @@ public class SkillOilOnStartMissin : SkillBase
     string GetLocalizationBylevel(int level)
     {
         string description = Description;
-        description += " <color=yellow>" + GetMoneyByLevel(level).ToString() + "</color>";
+        description += " <color=yellow>" + GetOilByLevel(level).ToString() + "</color>";
         return description;
     }
 
@@ -50,7 +50,7 @@ public class SkillOilOnStartMissin : SkillBase
     /// <summary>
     /// Linear amount, e.g. 25 per level gives 125 at level 5.
     /// </summary>
-    public int GetMoneyByLevel(int level)
+    public int GetOilByLevel(int level)
     {
         return MoneyOnStart * level;
     }

@@ -32,18 +32,18 @@ public class SkillSystem : MonoBehaviour
     {
         // FindObjectsOfType includes this instance, so the loop finds another copy only when some
         // other object exists.
-        var level = FindObjectsOfType<SkillSystem>();
-        if (level.Length > 0)
+        var systems = FindObjectsOfType<SkillSystem>();
+        if (systems.Length > 0)
         {
-            bool check = true;
-            foreach (var lvl in level)
+            bool isOnlyInstance = true;
+            foreach (var system in systems)
             {
-                if (lvl != this)
+                if (system != this)
                 {
-                    check = false;
+                    isOnlyInstance = false;
                 }
             }
-            if (!check)
+            if (!isOnlyInstance)
             {
                 // A duplicate destroys itself before loading, so perks are created only once.
                 Destroy(gameObject);

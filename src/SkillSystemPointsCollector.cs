@@ -20,7 +20,7 @@ public class SkillSystemPointsCollector : MonoBehaviour
         }
         set
         {
-            ObscuredPrefs.SetInt(SAVE_STRING, (int)value);
+            ObscuredPrefs.SetInt(SAVE_STRING, value);
         }
     }
 }
