@@ -23,7 +23,7 @@ public class Money
         set
         {
             moneyValue = value;
-            ObscuredPrefs.SetInt("Money",(int)moneyValue);
+            ObscuredPrefs.SetInt("Money",moneyValue);
             var moneyLabels = Object.FindObjectsOfType<MoneyLabel>();
             foreach (var label in moneyLabels)
             {
@@ -35,9 +35,9 @@ public class Money
     /// <summary>
     /// Returns true when the money equals the price.
     /// </summary>
-    public static bool CanBuyItem(int intePrice)
+    public static bool CanBuyItem(int price)
     {
-        if ((int)MoneyValue >= intePrice)
+        if (MoneyValue >= price)
         {
             return true;
         }

@@ -120,7 +120,7 @@ public class PlayerEquipment : MonoBehaviour
         {
             throw new System.NullReferenceException("tank is null " + DefaultTank);
         }
-          GameObject         tankBody =  Instantiate(playerTank.Prefab.gameObject, player.transform.position, player.transform.rotation) as GameObject;
+          Instantiate(playerTank.Prefab.gameObject, player.transform.position, player.transform.rotation);
           Destroy(player.gameObject);
         
 	}

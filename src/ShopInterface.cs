@@ -275,9 +275,9 @@ public class ShopInterface : PanelBase
                 break;
             }
             bool needAdd = false;
-            foreach (string itemId in item.RequairedTankId)
+            foreach (string tankId in item.RequairedTankId)
             {
-                if (itemId == CurrentUpgradeItem.Reference.Id)
+                if (tankId == CurrentUpgradeItem.Reference.Id)
                 {
                     needAdd = true;
                     break;
@@ -330,8 +330,8 @@ public class ShopInterface : PanelBase
                 DeselectAllOtherTankUpgradeItem();
                 selectedTankUpgradeItem.IsSelected = true;
                 DescriptionText.text = selectedTankUpgradeItem.Reference.Description;
-                bool needBuy = selectedTankUpgradeItem.Reference.HaveThisItem("_" + CurrentUpgradeItem.Reference.Id);
-                if (!needBuy)
+                bool alreadyOwned = selectedTankUpgradeItem.Reference.HaveThisItem("_" + CurrentUpgradeItem.Reference.Id);
+                if (!alreadyOwned)
                 {
                     // Price is the upgrade's base price times the tank's modifier, cut toward
                     // zero: 150 × 1.5 gives 225, and 100 × 0.33 gives 33.
@@ -340,7 +340,7 @@ public class ShopInterface : PanelBase
                     Price.color = Money.CanBuyItem(tmpPrice) ? Color.white : Color.red;
                 }
                 // The buy control shows only while this tank lacks the upgrade.
-                BoyRoor.gameObject.SetActive(!needBuy);
+                BoyRoor.gameObject.SetActive(!alreadyOwned);
             }
         }
     }

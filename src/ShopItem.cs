@@ -33,16 +33,16 @@ public class ShopItem : MonoBehaviour
             {
                 PriceText.text = referece.Price.ToString();
                 Icon.sprite = referece.Icon;
-                PriceText.color = Money.CanBuyItem((int)Reference.Price) ? Color.white : Color.red;
+                PriceText.color = Money.CanBuyItem(Reference.Price) ? Color.white : Color.red;
                 // Bought when owned or listed in the shop's AlwaysHaveItem.
                 Status = referece.HaveThisItem() || FindObjectOfType<Shop>().itemIsDefault(referece.Id) ? ShopItem.ItemStatus.Bought : ItemStatus.NotBought;
 
                 var equipment = FindObjectOfType<PlayerEquipment>();
                 if (equipment != null)
                 {
-                    var Tankeque = equipment.DefaultTank == referece.Id;
-                    Equiped.gameObject.SetActive(Tankeque);
-                    GetComponent<Image>().color = Tankeque ? Color.green / 2  : Color.white / 2;
+                    var isEquipped = equipment.DefaultTank == referece.Id;
+                    Equiped.gameObject.SetActive(isEquipped);
+                    GetComponent<Image>().color = isEquipped ? Color.green / 2  : Color.white / 2;
                 }
             }
         }
@@ -77,7 +77,7 @@ public class ShopItem : MonoBehaviour
         {
             throw new System.NullReferenceException("Ref is null!");
         }
-        if (Money.CanBuyItem((int)Reference.Price))
+        if (Money.CanBuyItem(Reference.Price))
         {
             FindObjectOfType<MainMenuUiMessageBox>().ShowMessageBox(ScriptLocalization.Get("Warning"),
                 ScriptLocalization.Get("AcceptBuyThisTank"), MainMenuUiMessageBoxType.MessageChoose, OnAcceptBuyThisItem);
@@ -87,9 +87,9 @@ public class ShopItem : MonoBehaviour
     private void OnAcceptBuyThisItem()
     {
         // Money is checked again on confirm because it may have changed while the box was open.
-        if (Money.CanBuyItem((int)Reference.Price))
+        if (Money.CanBuyItem(Reference.Price))
         {
-            Money.SpendItem((int)Reference.Price);
+            Money.SpendItem(Reference.Price);
             Reference.UlockItem();
             Debug.Log("Ok");
             FindObjectOfType<ShopInterface>().OnItemBoyed(Reference.Id);

@@ -68,7 +68,7 @@ public class SurvivalLevelsPanel : MonoBehaviour {
             if (!unlocked)
             {
                 // Locked levels get a grey icon.
-                button.Icon.color = new Color(0.5f, 0.5f, 0.5f);
+                button.Icon.color = Color.gray;
             }
             // The record shows only when one was saved; otherwise the button's text is left as is.
             if (ObscuredPrefs.HasKey(lvl.RecordHashId))
