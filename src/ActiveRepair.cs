@@ -35,8 +35,8 @@ public class ActiveRepair : MonoBehaviour
 
 		// This is the health fraction. With livesMax 100 and lifes 40 it is 0.4, which starts a
 		// repair when repairPower is 0.5.
-		float quotaToRepair = (1.0f / _tankController.livesMax) * _tankController.lifes;
-		if (quotaToRepair <= repairPower) {
+		float healthFraction = (1.0f / _tankController.livesMax) * _tankController.lifes;
+		if (healthFraction <= repairPower) {
 			if (_startRepair) {
 				return;
 			}

@@ -175,8 +175,7 @@ public class BaseBullet : MonoBehaviour {
 		float damage = power * firepowerAddtive;
 
 		if (allowsCriticalDamage && criticalFactor > 0) {
-			float cur = Random.Range(0, 1f);
-			if (cur <= criticalChance * criticalFactor) {
+			if (Random.Range(0, 1f) <= criticalChance * criticalFactor) {
 				damage *= 2;
 			}
 		}
@@ -193,8 +192,7 @@ public class BaseBullet : MonoBehaviour {
 		float damage = power * firepowerAddtive;
 
 		if (allowsCriticalDamage) {
-			float cur = Random.Range(0, 1f);
-			if (cur <= criticalChance) {
+			if (Random.Range(0, 1f) <= criticalChance) {
 				critical = true;
 				damage *= 2;
 			}

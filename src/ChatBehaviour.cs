@@ -71,8 +71,8 @@ public class ChatBehaviour : MonoBehaviour {
 	}
 
 	private void OnToogled() {
-		foreach (RectTransform transform in ChatParts) {
-			transform.gameObject.SetActive(_isEnabled);
+		foreach (RectTransform part in ChatParts) {
+			part.gameObject.SetActive(_isEnabled);
 		}
 
 		// Opening the chat clears the unread highlight.
@@ -195,11 +195,11 @@ public class ChatBehaviour : MonoBehaviour {
 	#region Sorting
 
 	private void SortMessages() {
-		int prefix = Messages.Count;
+		int count = Messages.Count;
 		for (int i = 0; i < Messages.Count; i++) {
 			ChatMessage chat = Messages[i];
 			// Higher Index means a lower sibling index, so newer messages come first.
-			chat.transform.SetSiblingIndex(prefix - chat.Index);
+			chat.transform.SetSiblingIndex(count - chat.Index);
 		}
 	}
 

@@ -12,22 +12,22 @@ public class ExplosiveBarrel : MonoBehaviour {
 		if(exploded)
 			return;
 		exploded = true;
-		GameObject exp = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+		Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 		if(radius > 0)
 		{
 			// Only enemies and tanks within radius, inclusive, take power damage; at radius 0 or
 			// below the barrel explodes and vanishes without hurting anything.
-			EnemyAI[] all = FindObjectsOfType<EnemyAI>();
-			foreach(EnemyAI e in all)
+			EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
+			foreach(EnemyAI enemy in enemies)
 			{
-				if(Vector3.Distance(transform.position, e.transform.position) <= radius)
-				e.AddDamage(power, false);
+				if(Vector3.Distance(transform.position, enemy.transform.position) <= radius)
+				enemy.AddDamage(power, false);
 			}
-			TankController[] cont = FindObjectsOfType<TankController>();
-			foreach(TankController t in cont)
+			TankController[] tanks = FindObjectsOfType<TankController>();
+			foreach(TankController tank in tanks)
 			{
-				if(Vector3.Distance(transform.position, t.transform.position) <= radius)
-					t.AddDamage(power, true, -1, -1);
+				if(Vector3.Distance(transform.position, tank.transform.position) <= radius)
+					tank.AddDamage(power, true, -1, -1);
 			}
 		}
 		Destroy(gameObject);

@@ -230,8 +230,8 @@ public class Gameplay : MonoBehaviour {
 		if(currentGameState == GameState.GameOver){return;}
 		// The button toggles pause and does nothing after game over.
 		SetPaused(currentGameState == GameState.Playing);
-		AndroidJavaClass MyObj = new AndroidJavaClass("com.gamemenu.engine.SDK");
-		MyObj.CallStatic("onGamePause");
+		AndroidJavaClass sdk = new AndroidJavaClass("com.gamemenu.engine.SDK");
+		sdk.CallStatic("onGamePause");
 		
 	}
 
@@ -459,8 +459,8 @@ public class Gameplay : MonoBehaviour {
 			if(enemiesLeft == 0)
 			{
 				SetGameOver(true, 1.5f);
-				AndroidJavaClass MyObj = new AndroidJavaClass("com.gamemenu.engine.SDK");
-				MyObj.CallStatic("onGameOver");
+				AndroidJavaClass sdk = new AndroidJavaClass("com.gamemenu.engine.SDK");
+				sdk.CallStatic("onGameOver");
 			}
 		}
 	}

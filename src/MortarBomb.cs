@@ -21,9 +21,9 @@ public class MortarBomb : BaseBullet
 		/// Gives a launch velocity at verticalAngle that reaches a target at distance d and height h:
 		/// v = sqrt(g·d²·(1 + tan²φ) / (2 (d tan φ - h))). With d 20, height 0 and g 9.81, v is about 14.0.
 		/// </summary>
-		private Vector3 getVelocity (Vector3 target)
+		private Vector3 getVelocity (Vector3 targetPoint)
 		{
-				Vector3 toTarget = target - this.transform.position;
+				Vector3 toTarget = targetPoint - this.transform.position;
 				
 				float targetHeight = toTarget.y;
 				toTarget.y = 0;

@@ -180,15 +180,12 @@ public class PhotonMainMenu : Photon.MonoBehaviour
     {
         Debug.Log("OnCreateRoom");        
 
-		string map = LoadMapName;
-        StartCoroutine(MoveToGameScene(map));
+        StartCoroutine(MoveToGameScene(LoadMapName));
     }
 
     IEnumerator WaitForMapName()
     {
-        Room room = PhotonNetwork.room;
-        string mapName = LoadMapName;
-        StartCoroutine(MoveToGameScene(mapName));
+        StartCoroutine(MoveToGameScene(LoadMapName));
         yield break;
     }
 

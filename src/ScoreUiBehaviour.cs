@@ -76,10 +76,10 @@ public class ScoreUiBehaviour : MonoBehaviour
 
     private void Start()
     {
-        Multiplayer _multiplayer = FindObjectOfType<Multiplayer>();
+        Multiplayer multiplayer = FindObjectOfType<Multiplayer>();
 
         // Without a Multiplayer in the scene, the whole scoreboard is switched off.
-        if (_multiplayer == null)
+        if (multiplayer == null)
         {
             gameObject.SetActive(false);
             return;
@@ -103,10 +103,10 @@ public class ScoreUiBehaviour : MonoBehaviour
     {
         if (_scorePanel.GetActive())
         {
-            PhotonPlayer[] _players = PhotonNetwork.playerList;
+            PhotonPlayer[] players = PhotonNetwork.playerList;
   
             // Needs PhotonNetwork.room to be non-null while the panel is shown.
-            _playerCountLabel.text = "<color=white>" + ScriptLocalization.Get("Players") + ":</color> " + _players.Length + "/" + PhotonNetwork.room.maxPlayers;
+            _playerCountLabel.text = "<color=white>" + ScriptLocalization.Get("Players") + ":</color> " + players.Length + "/" + PhotonNetwork.room.maxPlayers;
       
             _gameTitle.text = "Death Match";
             UpdateSingleColoumnTable();
@@ -127,16 +127,16 @@ public class ScoreUiBehaviour : MonoBehaviour
     {
         _rightPart.SetActive(false);
 
-        PhotonPlayer[] _players = PhotonNetwork.playerList;
+        PhotonPlayer[] players = PhotonNetwork.playerList;
 
         // sort by the player score
-        if (_players.Length > 1)
+        if (players.Length > 1)
         {
-            Array.Sort(_players, PlayerTableSort);
+            Array.Sort(players, PlayerTableSort);
         }
 
         // fill the coloumn with player names
-        SetPlayers(_table, _players);
+        SetPlayers(_table, players);
     }
 
     /// <summary>
