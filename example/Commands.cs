@@ -12,39 +12,39 @@ public static class Commands
 {
     public static void Run(string line)
     {
-        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0)
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
         {
             return;
         }
-        switch (w[0])
+        switch (words[0])
         {
             case "frames":
-                EngineHost.Frames(int.Parse(w[1], CultureInfo.InvariantCulture));
+                EngineHost.Frames(int.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "click":
                 Input.SetMouseButtonDown(0);
                 EngineHost.Frame();
                 break;
             case "tap":
-                Input.SetTouches(new Touch { position = new Vector2(Number(w[1]), Number(w[2])), phase = TouchPhase.Began });
+                Input.SetTouches(new Touch { position = new Vector2(Number(words[1]), Number(words[2])), phase = TouchPhase.Began });
                 EngineHost.Frame();
                 break;
             case "key":
-                Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 EngineHost.Frame();
                 break;
             case "drag":
-                Find(w[1]).GetComponent<IDragHandler>().OnDrag(Pointer(Number(w[2]), Number(w[3])));
+                Find(words[1]).GetComponent<IDragHandler>().OnDrag(Pointer(Number(words[2]), Number(words[3])));
                 break;
             case "release":
-                Find(w[1]).GetComponent<IPointerUpHandler>().OnPointerUp(Pointer(0, 0));
+                Find(words[1]).GetComponent<IPointerUpHandler>().OnPointerUp(Pointer(0, 0));
                 break;
             case "press":
-                Press(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                Press(Find(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                 break;
             case "load":
-                EngineHost.LoadScene(w[1]);
+                EngineHost.LoadScene(words[1]);
                 EngineHost.Frame();
                 break;
             case "show":

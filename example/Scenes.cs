@@ -1,5 +1,5 @@
 // The host's scene data, part 1: the scenes, built in code (Unity would load scene files).
-// Names, positions and numbers follow the scene naming contract.
+// Names, positions and numbers are those that the game's scripts and the tests rely on.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Jobs 1-6: a mission, driving and shooting, shells, the explosive barrel, active protection and
+// A mission, driving and shooting, shells, the explosive barrel, active protection and
 // active repair, played in Level1 (enemies at (10,0,0), (0,0,10) and (2,0,-10) beside the barrel).
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 14-18: statistics, lobby, deathmatch, chat and scoreboard, with remote players standing in
+// Statistics, lobby, deathmatch, chat and scoreboard, with remote players standing in
 // for the other clients.
 using System.Linq;
 using ExitGames.Client.Photon;

@@ -1,4 +1,4 @@
-// Jobs 12 (perks) and 13 (bonus tab), played on the mission scene's shop tabs.
+// Perks and the bonus tab, played on the mission scene's shop tabs.
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 9-11: the tank shop, per-tank upgrades and money, played in Level1's shop
+// The tank shop, per-tank upgrades and money, played in Level1's shop
 // (Tank1 0, Tank2 300 with upgrade prices × 1.5, Tank3 100000).
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 19: the version label, Rotate, LifeBar, Leaderboards.OpenUI and the shop's "next level".
+// The version label, Rotate, LifeBar, Leaderboards.OpenUI and the shop's "next level".
 using System.Linq;
 using UnityEngine;
 using Xunit;

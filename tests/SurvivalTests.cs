@@ -1,4 +1,4 @@
-// Jobs 7 (survival) and 8 (survival level menu).
+// Survival and the survival level menu.
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

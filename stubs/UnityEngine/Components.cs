@@ -26,12 +26,12 @@ public class Camera : Behaviour
         }
     }
 
-    float K => 2 * orthographicSize / Screen.height;
+    float UnitsPerPixel => 2 * orthographicSize / Screen.height;
 
     public Ray ScreenPointToRay(Vector3 p)
     {
         Vector3 c = transform.position;
-        return new Ray(new Vector3(c.x + (p.x - Screen.width / 2f) * K, c.y, c.z + (p.y - Screen.height / 2f) * K), Vector3.down);
+        return new Ray(new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y, c.z + (p.y - Screen.height / 2f) * UnitsPerPixel), Vector3.down);
     }
 }
 

@@ -397,7 +397,7 @@ internal static class Engine
                 }
                 return;
             }
-            Coroutine child = cur as Coroutine ?? (cur is IEnumerator e2 ? StartCoroutine(c.owner, e2, null) : null);
+            Coroutine child = cur as Coroutine ?? (cur is IEnumerator nested ? StartCoroutine(c.owner, nested, null) : null);
             if (child == null || !child.done)
             {
                 c.wait = child != null ? 3 : cur is WaitForSeconds ? 1 : cur is WaitForEndOfFrame ? 2 : 0;

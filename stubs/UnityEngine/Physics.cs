@@ -172,15 +172,15 @@ public static class Physics
     // The live colliders of one step, with what the pair tests need.
     sealed class World
     {
-        internal List<Collider> c;
+        internal List<Collider> collider;
         internal Vector3[] centre;
         internal float[] radius;
         internal Transform[] root;
         internal Rigidbody[] rb;
 
         internal bool Touch(int i, int j) => (centre[i] - centre[j]).sqrMagnitude < (radius[i] + radius[j]) * (radius[i] + radius[j]);
-        internal bool Apart(int i, int j) => root[i] == root[j] || ignored[c[i].m_GO.m_Layer, c[j].m_GO.m_Layer];
-        internal void Update(int i) => centre[i] = c[i].transform.position + c[i].Center;
+        internal bool Apart(int i, int j) => root[i] == root[j] || ignored[collider[i].m_GO.m_Layer, collider[j].m_GO.m_Layer];
+        internal void Update(int i) => centre[i] = collider[i].transform.position + collider[i].Center;
     }
 
     static long Key(Collider a, Collider b) => Math.Min(a.id, b.id) * (1L << 32) + Math.Max(a.id, b.id);
@@ -190,8 +190,8 @@ public static class Physics
     // (OnTriggerEnter when one is a trigger); a trigger pair that ends sends OnTriggerExit.
     internal static void Step(float dt)
     {
-        World w = new World { c = colliders.FindAll(c => c.Live) };
-        int n = w.c.Count;
+        World w = new World { collider = colliders.FindAll(c => c.Live) };
+        int n = w.collider.Count;
         w.centre = new Vector3[n];
         w.radius = new float[n];
         w.root = new Transform[n];
@@ -199,9 +199,9 @@ public static class Physics
         for (int i = 0; i < n; i++)
         {
             w.Update(i);
-            w.radius[i] = w.c[i].Radius;
-            w.root[i] = w.c[i].transform.root;
-            w.rb[i] = w.c[i].attachedRigidbody;
+            w.radius[i] = w.collider[i].Radius;
+            w.root[i] = w.collider[i].transform.root;
+            w.rb[i] = w.collider[i].attachedRigidbody;
         }
         List<Contact> events = new();
         foreach (Rigidbody body in bodies.FindAll(b => !b.isKinematic && !b.sleeping && b.m_GO.InScene && b.m_GO.activeInHierarchy))
@@ -220,7 +220,7 @@ public static class Physics
                 Rigidbody ra = w.rb[i], rb = w.rb[j];
                 if (w.Touch(i, j) && !w.Apart(i, j) && (ra != null || rb != null))
                 {
-                    Contact e = new Contact { a = w.c[i], b = w.c[j], trigger = w.c[i].isTrigger || w.c[j].isTrigger, enter = true };
+                    Contact e = new Contact { a = w.collider[i], b = w.collider[j], trigger = w.collider[i].isTrigger || w.collider[j].isTrigger, enter = true };
                     if (e.trigger || (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))
                     {
                         now[Key(e.a, e.b)] = e;
@@ -261,9 +261,9 @@ public static class Physics
     static void Move(Rigidbody body, float dt, World w, List<int> mine, List<Contact> events)
     {
         body.velocity = (body.velocity + (body.useGravity ? gravity * dt : Vector3.zero)) * Math.Max(0, 1 - body.drag * dt);
-        List<int> solid = mine.FindAll(i => !w.c[i].isTrigger);
+        List<int> solid = mine.FindAll(i => !w.collider[i].isTrigger);
         Vector3 move = body.velocity * dt;
-        bool[] before = new bool[w.c.Count];
+        bool[] before = new bool[w.collider.Count];
         for (int c = 0; c < before.Length; c++)
         {
             before[c] = solid.Exists(o => w.Touch(o, c));
@@ -275,7 +275,7 @@ public static class Physics
             mine.ForEach(w.Update);
             for (int c = 0; c < before.Length && !blocked; c++)
             {
-                blocked = !w.c[c].isTrigger && !before[c] && solid.Exists(o => !w.Apart(o, c) && w.Touch(o, c));
+                blocked = !w.collider[c].isTrigger && !before[c] && solid.Exists(o => !w.Apart(o, c) && w.Touch(o, c));
             }
         }
         float low = solid.Count == 0 ? body.transform.position.y : solid.Min(o => w.centre[o].y - w.radius[o]);
