@@ -60,7 +60,7 @@ public class ActiveRepair : MonoBehaviour
 		int repairIterations = 5;
 		while (repairQuota < repairPower) {
 			yield return new WaitForSeconds (1);
-			if (_tankController.IsAlove ()) {
+			if (_tankController.IsAlive ()) {
 				float repairValue = _tankController.livesMax / repairIterations * repairPower;
 				_tankController.RepairTank (repairValue);
 				repairQuota += (1f / repairIterations);

@@ -30,7 +30,7 @@ public class AutoCannon : MonoBehaviour
 
     void Update()
     {
-        if (bulletPrefab == null || gameplay == null || !gameplay.isPlaying() || (owner != null && !owner.IsAlove()) || Time.time < nextFireTime)
+        if (bulletPrefab == null || gameplay == null || !gameplay.isPlaying() || (owner != null && !owner.IsAlive()) || Time.time < nextFireTime)
         {
             return;
         }

@@ -114,7 +114,7 @@ public class BaseBullet : MonoBehaviour {
 			foreach (EnemyAI enemy in enemies) {
 				if (Vector3.Distance(transform.position, enemy.transform.position) <= raius) {
 					// Each enemy rolls its own damage and critical.
-					enemy.AddDamage(ClaculateDamage());
+					enemy.AddDamage(CalculateDamage());
 				}
 			}
 			
@@ -171,7 +171,7 @@ public class BaseBullet : MonoBehaviour {
 	/// The critical chance is scaled by criticalFactor, and a factor of 0 disables criticals. A
 	/// critical doubles the damage: power 10 and firepower 1.2 give 12, or 24 on a critical.
 	/// </summary>
-	private float ClaculateDamage() {
+	private float CalculateDamage() {
 		float damage = power * firepowerAddtive;
 
 		if (allowsCriticalDamage && criticalFactor > 0) {
@@ -186,7 +186,7 @@ public class BaseBullet : MonoBehaviour {
 	/// <summary>
 	/// This version ignores criticalFactor.
 	/// </summary>
-	private float ClaculateDamage(out bool critical) {
+	private float CalculateDamage(out bool critical) {
 		critical = false;
 
 		float damage = power * firepowerAddtive;
@@ -210,7 +210,7 @@ public class BaseBullet : MonoBehaviour {
 		bool isCritical = false;
 		// Damage is rolled before the target is known, so the same roll also picks the explosion
 		// prefab.
-		float damage = ClaculateDamage(out isCritical);
+		float damage = CalculateDamage(out isCritical);
 		
 		//Multiplayer
 		if (isMultiplayer && collision.gameObject.tag == "Player") {

@@ -46,7 +46,7 @@ public class EnemyAI : MonoBehaviour
         {
             player = FindObjectOfType<TankController>();
         }
-        if (player == null || !player.IsAlove())
+        if (player == null || !player.IsAlive())
         {
             return;
         }

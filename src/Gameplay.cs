@@ -207,7 +207,7 @@ public class Gameplay : MonoBehaviour {
 		for(int i = 0; i < Mathf.Clamp(level, 0, SurvivalEnemiesMax); i++)
 		{
 			GameObject rndEnemy = enemyListReference[Random.Range(0, Mathf.Clamp(level-1, 0, enemyListReference.Count))];
-			Transform spawn = _spawn.GetRandoMSpawn();
+			Transform spawn = _spawn.GetRandomSpawn();
 			if(rndEnemy != null)
 			{
 				var enemy = Instantiate(rndEnemy.gameObject, spawn.transform.position, spawn.transform.rotation) as GameObject;

@@ -18,7 +18,7 @@ public class Multiplayer : MonoBehaviour
     void Start()
     {
         PhotonNetwork.isMessageQueueRunning = true;
-        Transform spawn = FindObjectOfType<Spawn>().GetRandoMSpawn();
+        Transform spawn = FindObjectOfType<Spawn>().GetRandomSpawn();
         PhotonNetwork.Instantiate(TankPrefabName, spawn.position, spawn.rotation, 0);
     }
 

@@ -8,7 +8,7 @@ public class Spawn : MonoBehaviour
     /// <summary>
     /// A random child, or this transform when it has none.
     /// </summary>
-    public Transform GetRandoMSpawn()
+    public Transform GetRandomSpawn()
     {
         if (transform.childCount == 0)
         {

@@ -91,7 +91,7 @@ Destroy(this.rigidbody);
 RecurseChangeLayer(this.transform);
 }
 if(_multiplayer!=null&&photonView.isMine){
-ClearMUltiplayerStatistics();
+ClearMultiplayerStatistics();
 RespawnLocaly();
 }
 lifeBar=FindObjectOfType<LifeBar>();
@@ -108,7 +108,7 @@ InvokeRepeating("AutoAimCheck",0.25f,0.25f);
 if(_controlType==1&&rightJoystick!=null){
 rightJoystick.gameObject.SetActive(false);
 }
-UpdatehHealthbar();
+UpdateHealthbar();
 if(MultiplayerHealthBar!=null){
 MultiplayerHealthBar.gameObject.SetActive(_multiplayer!=null&&!NetworkView.isMine);
 if(_multiplayer!=null){
@@ -462,7 +462,7 @@ return true;
 }
 return false;
 }
-private void UpdatehHealthbar(){
+private void UpdateHealthbar(){
 if(_multiplayer==null||NetworkView.isMine){
 _healthBar.SetMainTank(this);
 }
@@ -592,7 +592,7 @@ hash[scoreName]=(int)hash[scoreName]+points;
 player.SetCustomProperties(hash);
 }
 }
-private void ClearMUltiplayerStatistics(){
+private void ClearMultiplayerStatistics(){
 ExitGames.Client.Photon.Hashtable hash=PhotonNetwork.player.customProperties;
 hash["Player.FragCount"]=0;
 hash["Player.DeathCount"]=0;
@@ -621,7 +621,7 @@ _gameplay.AddFrags(1);
 }
 private void RespawnCall(){
 RespawnProcess();
-StartCoroutine(RepsawnLocalyCorutine());
+StartCoroutine(RespawnLocalyCorutine());
 }
 public void RepairTank(){
 lifes=livesMax;
@@ -641,7 +641,7 @@ lifeBar.ResetLives();
 lifeBar.HideLife(Mathf.CeilToInt(lifes));
 }
 }
-IEnumerator  RepsawnLocalyCorutine(){
+IEnumerator  RespawnLocalyCorutine(){
 yield return new WaitForSeconds(1.0f);
 RespawnLocaly();
 lifes=livesMax;
@@ -658,7 +658,7 @@ yield return new WaitForSeconds(1.0f);
 Respawn();
 }
 private void RespawnLocaly(){
-Transform spawnPoint=_spawn.GetRandoMSpawn();
+Transform spawnPoint=_spawn.GetRandomSpawn();
 if(spawnPoint!=null){
 transform.position=spawnPoint.position;
 }
@@ -729,6 +729,6 @@ renderer.enabled=false;
 GameObject explosionEffect=(GameObject)Instantiate(explosionPrefab,transform.position,Quaternion.identity);
 Destroy(explosionEffect,2.0f);
 }
-public bool IsAlove(){
+public bool IsAlive(){
 return isAlive;
 }}

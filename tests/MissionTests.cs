@@ -92,7 +92,7 @@ public class MissionTests : SceneTest
         Assert.True(enemy.health < 3);
         // The enemies' shells take the tank's 5 lives.
         Run("frames 800");
-        Assert.False(tank.IsAlove());
+        Assert.False(tank.IsAlive());
         Assert.False(tank.body.GetComponent<Collider>().enabled);
     }
 

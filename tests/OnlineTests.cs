@@ -72,15 +72,15 @@ public class OnlineTests : SceneTest
         Assert.Equal("4/5", TextOf("PlayerHealth"));
 
         Kill(own, zed, zedView);
-        Assert.False(own.IsAlove());
+        Assert.False(own.IsAlive());
         Assert.Equal(1, PhotonNetwork.player.customProperties["Player.DeathCount"]);
         Assert.Equal(1, zed.customProperties["Player.FragCount"]);
         Assert.Contains(PhotonNetwork.SentToOthers, s => s.method == "AddSelfFrag" && (int)s.args[0] == zed.ID);
         Assert.Contains(PhotonNetwork.SentToOthers, s => s.method == "OnDeath" && (int)s.args[0] == PhotonNetwork.player.ID && (int)s.args[1] == zed.ID);
         Run("frames 40");
-        Assert.False(own.IsAlove());
+        Assert.False(own.IsAlive());
         Run("frames 15");
-        Assert.True(own.IsAlove());
+        Assert.True(own.IsAlive());
         Assert.Equal("5/5", TextOf("PlayerHealth"));
 
         // A mortar bomb on Zed's tank tells the others of its hit too.
